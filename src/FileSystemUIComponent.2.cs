@@ -168,6 +168,7 @@ namespace TORTEZA.FileSystemUIComponent
                 // The failed-items report path is relative to the current directory and named by
                 // partition offset, so scans of the same offset overwrite one report.
                 m_strExportReportPath = "Reports" + "\\" +  p_PartInfo.Offset.ToString() + "_Scan Report_FailedItems.csv";
+                m_objHelper.m_ObjManager.m_strDatabasePath = strFilePath;
                 backgroundWorkerScan.RunWorkerAsync(p_PartInfo);
             }
             catch (Exception objExp)
@@ -187,6 +188,7 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 objFSUICompPresenter.objViewModelManager.m_SaveFile = false;
+                m_FormattedScan = false;
                 m_blStopCurrentProcess = false;
                 m_ObjScanLoadingMode = false;
 
@@ -253,6 +255,7 @@ namespace TORTEZA.FileSystemUIComponent
                     backgroundWorkerScan.CancelAsync();
                 }
                 m_strExportReportPath = "Reports" + "\\" + p_PartInfo.Offset.ToString() + "_Scan Report_FailedItems.csv";
+                m_objHelper.m_ObjManager.m_strDatabasePath = strFilePath;
                 backgroundWorkerScan.RunWorkerAsync(p_PartInfo);
             }
             catch (Exception objExp)
@@ -299,8 +302,7 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 DataTable dt_FolderContents = null;
                 // The flag is copied once at the start so the whole scan runs in one mode even if
-                // the UI changes m_FormattedScan meanwhile; the completed handler resets it to
-                // false.
+                // the UI changes m_FormattedScan meanwhile; each scan's start sets it.
                 bool blIsFormattedScan = m_FormattedScan;
                 var objpartinfo = (PartitionInfo)e.Argument;
                 // In loading mode the saved folder ids are read first, so m_lstToMakeFolderBold is
@@ -390,6 +392,7 @@ namespace TORTEZA.FileSystemUIComponent
                     ExtractToolStripMenuItem.Enabled = true;
                     toolStripBtn_Extract.Enabled = true;
                     UpdateTreeNodes(); 
+                    UpdateDatabaseForFolderID();
                 }
                 // Both flags are cleared in either branch, so the next scan starts out of loading
                 // mode.
@@ -763,7 +766,11 @@ namespace TORTEZA.FileSystemUIComponent
 
                 // StartClick runs on the UI thread, so the window stays busy until it returns, and
                 // the time logged below covers the whole scan.
+                m_objRootNodeExplorer = null;
                 objFSUICompPresenter.StartClick();
+                // The opened file's root is shown once its partitions have been found under it.
+                if (m_objRootNodeExplorer != null && m_objRootNodeExplorer.Nodes.Count > 0)
+                    UpdateTreeNodes();
 
                 if (null != m_objSrchUsrCntrl)
                     m_objSrchUsrCntrl.BindSearchTreeView(sysTreeViewSearch);
@@ -870,7 +877,7 @@ namespace TORTEZA.FileSystemUIComponent
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LoadPath(SysFolder currentSysFolder, SysTreeView.SysTreeView currentTreeView)
+        private void LoadPath(SysFolder currentSysFolder, SysFramework.Tools.SysTreeView.SysTreeView currentTreeView)
         {
             TreeNodeCollection tc = currentTreeView.Nodes;
 

@@ -13,10 +13,8 @@ using SysFramework.Tools;
 
 
 using TORTEZA.FileSystemItems;
-using TORTEZA.SysLocalLibrary;
 using TORTEZA.FileSystemUIComponent.Classes;
 using TORTEZA.FileSystemUIComponent.View;
-using TORTEZA.IStorage;
 
 namespace TORTEZA.FileSystemUIComponent
 {
@@ -252,17 +250,16 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 // Get reference to root node.
-                TreeNode objRootNode = p_objTreeView.Nodes[(this.sysTreeViewExplore).Nodes.Count - 1];
+                TreeNode objRootNode = p_objTreeView == sysTreeViewExplore ? m_objRootNodeExplorer : m_objRootNodesearch;
 
                 try
                 {
                     objNodePartition = new TreeNode(p_objPartition.PartitionLabel);
                     objNodePartition.Name = p_objPartition.PartitionLabel;
                     objTag = new TagProperies();
-                    // The single-partition overload stores the partition ID in the tag, while the
-                    // array overload below stores the whole PartitionInfo object; code that reads
-                    // the tag has to handle both.
-                    objTag.objTag = p_objPartition.PartitionID;
+                    // Both overloads store the whole PartitionInfo object, which a click on the
+                    // node recognises.
+                    objTag.objTag = p_objPartition;
                     objNodePartition.Tag = objTag;
                     objNodePartition.ImageKey = Common.IconKeys.PartitionIcon;
 
@@ -289,7 +286,7 @@ namespace TORTEZA.FileSystemUIComponent
         private void AddPartitions(PartitionInfo[] p_objPartitions, ref SysFramework.Tools.SysTreeView.SysTreeView p_objTreeView)
         {
             // Get reference to root node.
-            TreeNode objRootNode = p_objTreeView.Nodes[(this.sysTreeViewExplore).Nodes.Count - 1];
+            TreeNode objRootNode = p_objTreeView == sysTreeViewExplore ? m_objRootNodeExplorer : m_objRootNodesearch;
             TreeNode objNodePartition = null;
             TagProperies objTag = null;
             try

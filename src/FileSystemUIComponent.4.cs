@@ -10,18 +10,12 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using TORTEZA.FileSystemItems;
-using TORTEZA.MailExaminerCommon;
 using DevComponents.DotNetBar;
 using SysFramework.Tools;
-using TORTEZA.FileSystemUIComponent.Interfaces;
 using TORTEZA.FileSystemUIComponent.Classes;
-using CommonLibrary.Logger;
 using System.Linq;
 using System.Diagnostics;
-using TORTEZA.FileSystemUIComponent.Classes.NodeContent;
-using SysFramework.TreeClasses;
 using PrinoVex;
-using TORTEZA.MESSAGINGITEMS;
 
 namespace TORTEZA.FileSystemUIComponent
 {

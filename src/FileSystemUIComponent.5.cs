@@ -7,8 +7,6 @@ namespace TORTEZA.FileSystemUIComponent
     using DevComponents.DotNetBar;
     using log4net;
     using Microsoft.Win32;
-    using StorageReader.ApplicationData;
-    using StorageReader.ViewModels;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

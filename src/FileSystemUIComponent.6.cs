@@ -1,12 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using FileSystemItems;
 using TORTEZA.FileSystemUIComponent.Classes;
-using StorageReader;
-using TORTEZA.FileSystemUIComponent.StatusMaintainer;
-using IStorage;
-using CG.Controls.Grid;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.SuperGrid;
 using System.Diagnostics.Eventing.Reader;

@@ -2,12 +2,7 @@ using System.Windows.Forms;
 using log4net;
 
 //-------------------- User Defined Packages ------------------------//
-using TORTEZA.SysFrameWork;
 using TORTEZA.FileSystemItems;
-using TORTEZA.IStorage;
-using TORTEZA.FileSystemUIComponent.Controls;
-using TORTEZA.FileSystemUIComponent.Forms;
-using TORTEZA.StorageReader;
 
 
 namespace TORTEZA.FileSystemUIComponent

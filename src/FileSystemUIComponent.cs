@@ -10,18 +10,13 @@ using System.Drawing;
 using System.Diagnostics;
 using System.Configuration;
 using System.Data;
-using FileSystemIO;
 
 using TORTEZA.FileSystemUIComponent.Classes;
-using TORTEZA.FileSystemUIComponent.Model;
 using TORTEZA.FileSystemUIComponent.View;
-using TORTEZA.FileSystemUIComponent.Presenter;
 using System.ComponentModel;
 
-using CG.Controls.Grid.CodeUtils;
 using System.Resources;
 
-using CG.Controls.Grid;
 
 #endregion
 

@@ -16,7 +16,6 @@ using DevComponents.DotNetBar.SuperGrid;
 using DevComponents.DotNetBar.SuperGrid.Style;
 
 using SysFramework.Tools;
-using SysFramework.Tools.SysErrorHandling;
 using SysFramework.Tools.SysDataGridView;
 using SysFramework.Tools.SysTreeView;
 using SysFramework.Tools.SysGridView2;
@@ -26,8 +25,6 @@ using SysFramework.Tools.SysPreview;
 using TORTEZA.FileSystemItems;
 using TORTEZA.FileSystemUIComponent.IconHelper;
 using TORTEZA.FileSystemUIComponent.Classes;
-using TORTEZA.MessagingHelper;
-using TORTEZA.MailExaminerCommon;
 
 namespace TORTEZA.FileSystemUIComponent
 {

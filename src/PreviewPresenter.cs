@@ -1,12 +1,9 @@
 #region USING DIRECTIVES
 
-using TORTEZA.Common;
-using TORTEZA.PreviewLayer;
 using SYSLocalLibrary;
 using System;
 using System.IO;
 using System.Reflection;
-using SysMessagingPreviewList;
 
 #endregion
 

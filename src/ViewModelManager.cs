@@ -48,19 +48,9 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
         private byte[] key = new byte[16];
 
         /// <summary>
-        /// This class is to manage the AddFileView.
-        /// </summary>
-        private AddFileViewPresenter objAddFileViewPresenter;
-
-        /// <summary>
         /// This class is to manage the AddFileSystemView.
         /// </summary>
         private AddFileSystemViewPresenter f_objAddFileSystemViewPresenter = null;
-
-        /// <summary>
-        /// This class is to manage the AddFileSystemViewWithoutBrowseOption.
-        /// </summary>
-        private AddFileViewWithoutBrowseOptionPresenter objAddFileViewWithoutBrowsePresenter;
 
         /// <summary>
         /// This class is to manage the FileSystemUIComponentView.
@@ -90,7 +80,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
 
 
         internal IStorageReader m_objStorageReader;
-        SCAN_FILTER m_ObjScanFilter = null;
+        SCAN_FILTER m_ObjScanFilter = new SCAN_FILTER();
         #endregion    //End of Data Members                  
         #region Constructor
         /// <summary>

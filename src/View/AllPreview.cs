@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using Common;
+using static TORTEZA.FileSystemUIComponent.Common;
 using TORTEZA.FileSystemItems;
 using SysFramework.Tools;
  

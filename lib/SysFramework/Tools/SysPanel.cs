@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace SysFramework.Tools.SysPanel
+{
+    /// <summary>
+    /// The toolkit's panel.
+    /// </summary>
+    public class SysPanel : Panel
+    {
+    }
+}
