@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Threading;
-using System.Windows.Forms;
 using TORTEZA.FileSystemItems;
 using TORTEZA.FileSystemUIComponent.View;
 
@@ -102,11 +101,12 @@ namespace TORTEZA.FileSystemUIComponent
         /// </summary>
         internal void AddFoundFile(SysFile p_objFile, string p_strReaderID)
         {
-            if (m_iListingThreadID != Thread.CurrentThread.ManagedThreadId || p_objFile == null)
+            DataTable l_dtFound = m_dtFoundFiles;
+            if (m_iListingThreadID != Thread.CurrentThread.ManagedThreadId || l_dtFound == null || p_objFile == null)
             {
                 return;
             }
-            AddFileRow(m_objRowHelper, m_dtFoundFiles, p_objFile, p_strReaderID);
+            AddFileRow(l_dtFound, p_objFile, p_strReaderID);
         }
 
         /// <summary>
@@ -207,10 +207,10 @@ namespace TORTEZA.FileSystemUIComponent
         /// Adds the row of a found file to the table: the helper fills the grid's columns, and the
         /// reader id and path are completed from what the reader gave.
         /// </summary>
-        internal static void AddFileRow(Helper p_objHelper, DataTable p_dtRows, SysFile p_objFile, string p_strReaderID)
+        private void AddFileRow(DataTable p_dtRows, SysFile p_objFile, string p_strReaderID)
         {
             int l_iCount = p_dtRows.Rows.Count;
-            p_objHelper.AddRow(ref p_dtRows, p_objFile, false);
+            m_objRowHelper.AddRow(ref p_dtRows, p_objFile, false);
             if (p_dtRows.Rows.Count > l_iCount)
             {
                 DataRow l_objRow = p_dtRows.Rows[l_iCount];
@@ -225,7 +225,7 @@ namespace TORTEZA.FileSystemUIComponent
         /// <summary>
         /// Replaces the grid's rows with those of the table (UI thread); returns their count.
         /// </summary>
-        internal int ShowRows(DataTable p_dtRows)
+        private int ShowRows(DataTable p_dtRows)
         {
             m_filesData.Clear();
             if (p_dtRows != null)

@@ -13,6 +13,7 @@ using TORTEZA.FileSystemItems;
 using DevComponents.DotNetBar;
 using SysFramework.Tools;
 using TORTEZA.FileSystemUIComponent.Classes;
+using TORTEZA.FileSystemUIComponent.Classes.NodeContent;
 using System.Linq;
 using System.Diagnostics;
 using PrinoVex;

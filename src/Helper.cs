@@ -19,12 +19,12 @@ using SysFramework.Tools;
 using SysFramework.Tools.SysDataGridView;
 using SysFramework.Tools.SysTreeView;
 using SysFramework.Tools.SysGridView2;
-using SysFramework.Tools.SysPreview;
 
 
 using TORTEZA.FileSystemItems;
 using TORTEZA.FileSystemUIComponent.IconHelper;
 using TORTEZA.FileSystemUIComponent.Classes;
+using TORTEZA.MessagingHelper;
 
 namespace TORTEZA.FileSystemUIComponent
 {

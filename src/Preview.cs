@@ -64,6 +64,7 @@ namespace TORTEZA.FileSystemUIComponent
             m_btnClose.Click += new EventHandler(m_btnClose_Click);
             l_pnlBottom.Controls.Add(m_btnClose);
             CancelButton = m_btnClose;
+            ActiveControl = m_btnClose;
 
             Controls.Add(m_picPreview);
             Controls.Add(m_txtPreview);

@@ -20,7 +20,6 @@ namespace PrinoVex.Storage
         /// </summary>
         public static SysFile m_objActiveTransferFile;
 
-        private List<PhysicalDisk> m_lstDisks;
         private List<NtfsVolume> m_lstVolumes;
         private NtfsVolume m_objCurrentVolume;
         /// <summary>Counts StopScan calls: a running scan or listing ends when it changes.</summary>
@@ -47,38 +46,49 @@ namespace PrinoVex.Storage
         /// </summary>
         public PartitionInfo[] GetPartitions()
         {
-            if (m_lstDisks == null)
+            return Volumes.Select(v => v.Info).ToArray();
+        }
+
+        /// <summary>
+        /// The NTFS volumes of the reader's disks, found once.
+        /// </summary>
+        private List<NtfsVolume> Volumes
+        {
+            get
             {
-                m_lstDisks = FilePath == null ? PhysicalDisks.GetDisks() : new List<PhysicalDisk> { new PhysicalDisk { Stream = new VhdxStream(FilePath) } };
-            }
-            List<NtfsVolume> l_lstVolumes = new List<NtfsVolume>();
-            for (int d = 0; d < m_lstDisks.Count; d++)
-            {
-                foreach (long[] l_arrPart in PartitionTable.Read(m_lstDisks[d].Stream))
+                if (m_lstVolumes != null)
                 {
-                    NtfsVolume l_objVolume = NtfsVolume.Open(m_lstDisks[d].Stream, l_arrPart[0], l_arrPart[1]);
-                    if (l_objVolume == null)
-                    {
-                        continue;
-                    }
-                    string l_strLabel = l_objVolume.Label;
-                    l_objVolume.Info = new PartitionInfo
-                    {
-                        PartitionLabel = l_strLabel,
-                        PartitionLabelWMI = l_strLabel,
-                        PartitionLetter = FilePath == null ? PhysicalDisks.GetDriveLetter(l_lstVolumes.Count) : null,
-                        DeviceMediaType = m_lstDisks[d].MediaType,
-                        DeviceModel = m_lstDisks[d].Model,
-                        Offset = l_arrPart[0],
-                        Length = l_arrPart[1],
-                        // The offset, with the disk's index above it so that it is unique over all disks.
-                        PartitionID = new PartitionId { PartitionIdOrOffset = ((long)d << 48) + l_arrPart[0], ReaderId = ReaderID }
-                    };
-                    l_lstVolumes.Add(l_objVolume);
+                    return m_lstVolumes;
                 }
+                List<PhysicalDisk> l_lstDisks = FilePath == null ? PhysicalDisks.GetDisks() : new List<PhysicalDisk> { new PhysicalDisk { Stream = new VhdxStream(FilePath) } };
+                List<NtfsVolume> l_lstVolumes = new List<NtfsVolume>();
+                for (int d = 0; d < l_lstDisks.Count; d++)
+                {
+                    foreach (long[] l_arrPart in PartitionTable.Read(l_lstDisks[d].Stream))
+                    {
+                        NtfsVolume l_objVolume = NtfsVolume.Open(l_lstDisks[d].Stream, l_arrPart[0], l_arrPart[1]);
+                        if (l_objVolume == null)
+                        {
+                            continue;
+                        }
+                        string l_strLabel = l_objVolume.Label;
+                        l_objVolume.Info = new PartitionInfo
+                        {
+                            PartitionLabel = l_strLabel,
+                            PartitionLabelWMI = l_strLabel,
+                            PartitionLetter = FilePath == null ? PhysicalDisks.GetDriveLetter(l_lstVolumes.Count) : null,
+                            DeviceMediaType = l_lstDisks[d].MediaType,
+                            DeviceModel = l_lstDisks[d].Model,
+                            Offset = l_arrPart[0],
+                            Length = l_arrPart[1],
+                            // The offset, with the disk's index above it so that it is unique over all disks.
+                            PartitionID = new PartitionId { PartitionIdOrOffset = ((long)d << 48) + l_arrPart[0], ReaderId = ReaderID }
+                        };
+                        l_lstVolumes.Add(l_objVolume);
+                    }
+                }
+                return m_lstVolumes = l_lstVolumes;
             }
-            m_lstVolumes = l_lstVolumes;
-            return l_lstVolumes.Select(v => v.Info).ToArray();
         }
 
         /// <summary>
@@ -94,15 +104,16 @@ namespace PrinoVex.Storage
                 ScanVolume(FindVolume(p_objParams.CurrentPartitionInfoToScan.PartitionID), l_blSweep, l_intRun);
                 return true;
             }
+            List<NtfsVolume> l_lstVolumes;
             try
             {
-                GetPartitions();
+                l_lstVolumes = Volumes;
             }
             catch (InvalidDataException)
             {
                 return false;
             }
-            foreach (NtfsVolume l_objVolume in m_lstVolumes)
+            foreach (NtfsVolume l_objVolume in l_lstVolumes)
             {
                 if (ePartitionFound != null)
                 {
@@ -286,11 +297,7 @@ namespace PrinoVex.Storage
         /// </summary>
         private NtfsVolume FindVolume(PartitionId p_objPartitionID)
         {
-            if (m_lstVolumes == null)
-            {
-                GetPartitions();
-            }
-            return m_lstVolumes.FirstOrDefault(v => p_objPartitionID != null && v.Info.PartitionID.PartitionIdOrOffset == p_objPartitionID.PartitionIdOrOffset) ?? m_objCurrentVolume;
+            return Volumes.FirstOrDefault(v => p_objPartitionID != null && v.Info.PartitionID.PartitionIdOrOffset == p_objPartitionID.PartitionIdOrOffset) ?? m_objCurrentVolume;
         }
 
         private static FolderID MakeFolderID(NtfsVolume p_objVolume, long p_lngNumber)

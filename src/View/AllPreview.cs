@@ -468,7 +468,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                     objSysFiId1 = new FileID();
 
                     string strFileNodeNumber = (string)Row.Cells["FileNodeNumber"].Value;
-                    SysDataGridView.SysDataGridView objSrcGrid = (SysDataGridView.SysDataGridView)Row.DataGridView;
+                    SysFramework.Tools.SysDataGridView.SysDataGridView objSrcGrid = (SysFramework.Tools.SysDataGridView.SysDataGridView)Row.DataGridView;
                     string strReaderID = null;
                     DataTable dt = objSrcGrid.m_dtCacheSource;
 

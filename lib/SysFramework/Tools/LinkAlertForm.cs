@@ -49,10 +49,9 @@ namespace SysFramework.Tools
             Controls.Add(l_picIcon);
 
             Label l_lblMessage = new Label();
-            l_lblMessage.AutoSize = true;
-            l_lblMessage.MaximumSize = new Size(420, 0);
             l_lblMessage.Text = p_strMessage;
             l_lblMessage.Location = new Point(60, 14);
+            l_lblMessage.Size = TextRenderer.MeasureText(p_strMessage, l_lblMessage.Font, new Size(420, 0), TextFormatFlags.WordBreak) + new Size(4, 4);
             Controls.Add(l_lblMessage);
 
             m_lnkLink = new LinkLabel();

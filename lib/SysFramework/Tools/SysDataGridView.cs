@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace SysFramework.Tools.SysDataGridView
@@ -17,6 +19,11 @@ namespace SysFramework.Tools.SysDataGridView
         /// The table whose rows the grid shows.
         /// </summary>
         public DataTable m_dtCacheSource;
+
+        /// <summary>
+        /// Bitmaps of the icons shown in image columns, made once per icon.
+        /// </summary>
+        private Dictionary<Icon, Bitmap> m_dictIconBitmaps = new Dictionary<Icon, Bitmap>();
 
         /// <summary>
         /// Creates an empty grid in virtual mode.
@@ -140,6 +147,26 @@ namespace SysFramework.Tools.SysDataGridView
                 InvalidateCell(e.ColumnIndex, e.RowIndex);
             }
             base.OnCellClick(e);
+        }
+
+        /// <summary>
+        /// An icon in an image column is shown as its bitmap, which every image cell can paint.
+        /// </summary>
+        protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
+        {
+            Icon l_objIcon = e.Value as Icon;
+            if (l_objIcon != null && e.ColumnIndex >= 0 && Columns[e.ColumnIndex] is DataGridViewImageColumn)
+            {
+                Bitmap l_objBitmap;
+                if (!m_dictIconBitmaps.TryGetValue(l_objIcon, out l_objBitmap))
+                {
+                    l_objBitmap = l_objIcon.ToBitmap();
+                    m_dictIconBitmaps.Add(l_objIcon, l_objBitmap);
+                }
+                e.Value = l_objBitmap;
+                e.FormattingApplied = true;
+            }
+            base.OnCellFormatting(e);
         }
 
         /// <summary>

@@ -53,7 +53,6 @@ namespace SysFramework.Tools.SysDataGridView
                 if (IsMainTainDeletedProperty && IsFlagSet(l_objRow, DeletedDTColumnName, true))
                 {
                     e.CellStyle.ForeColor = Color.Red;
-                    e.CellStyle.SelectionForeColor = Color.Red;
                 }
                 if (IsMainTainUnReadProperty && IsFlagSet(l_objRow, ReadDTColumnName, false))
                 {
