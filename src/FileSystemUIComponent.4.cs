@@ -144,8 +144,9 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 LogError(ex);
             }
-            // This returns null if the shell call or the clone throws.
-            return ReturnIcon;
+            // Where there is no shell to ask (the call or the clone throws), the folder icon of
+            // the resources stands in.
+            return ReturnIcon ?? Properties.Resources.folder161;
         }
 
 

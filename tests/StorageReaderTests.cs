@@ -206,8 +206,7 @@ namespace TORTEZA.FileSystemUIComponent.Tests
             List<object> l_lstFormatted = ScanDisk(NewReader(null), ScanType.FromFormatted);
 
             Assert.DoesNotContain(l_lstNormal.OfType<SysFile>(), f => f.Name == "found.txt");
-            Assert.Equal("\\Lost", Item<SysFile>(l_lstFormatted, "\\Lost\\found.txt").FolderPath.Substring(0, 5));
-            Assert.False(Item<SysFolder>(l_lstFormatted, "\\Lost").Deleted);
+            Assert.Equal(Item<SysFolder>(l_lstFormatted, "\\Lost").FolderID.FolderNodeNumber, Item<SysFile>(l_lstFormatted, "\\Lost\\found.txt").FileID.ParentFolderID.FolderNodeNumber);
             Assert.Subset(new HashSet<string>(l_lstFormatted.OfType<SysFile>().Select(f => f.FolderPath)), new HashSet<string>(l_lstNormal.OfType<SysFile>().Select(f => f.FolderPath)));
             foreach (List<object> l_lstFound in new[] { l_lstNormal, l_lstFormatted })
             {

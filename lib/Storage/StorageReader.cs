@@ -247,7 +247,8 @@ namespace PrinoVex.Storage
                 {
                     eFolderFound(new SysFolder
                     {
-                        Name = l_objRec.Name,
+                        // The root's own name is "."; it is shown as the folder that holds the others.
+                        Name = l_objRec.Number == NtfsVolume.ROOT ? "Root" : l_objRec.Name,
                         FolderPath = l_objRec.Path,
                         FolderID = MakeFolderID(p_objVolume, l_objRec.Number),
                         ParentFolderID = MakeFolderID(p_objVolume, l_objRec.Parent),
