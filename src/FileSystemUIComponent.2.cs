@@ -768,9 +768,14 @@ namespace TORTEZA.FileSystemUIComponent
                 // the time logged below covers the whole scan.
                 m_objRootNodeExplorer = null;
                 objFSUICompPresenter.StartClick();
-                // The opened file's root is shown once its partitions have been found under it.
+                // The opened file's root is shown, in the explore view, once its partitions have
+                // been found under it.
                 if (m_objRootNodeExplorer != null && m_objRootNodeExplorer.Nodes.Count > 0)
+                {
                     UpdateTreeNodes();
+                    if (panel_Body.Contains(m_partView))
+                        toolStripButton1_Click(sender, e);
+                }
 
                 if (null != m_objSrchUsrCntrl)
                     m_objSrchUsrCntrl.BindSearchTreeView(sysTreeViewSearch);

@@ -41,7 +41,7 @@ ft() { FAKETIME='2021-03-01 12:00:00' FAKETIME_DONT_FAKE_MONOTONIC=1 LD_PRELOAD=
 P=$W/part.img M=$W/m; mkdir $M
 truncate -s 15M $P
 ft mkntfs -q -F -Q -s 512 -c 4096 -p 2048 -H 255 -S 63 -L SAMPLE $P
-mnt() { ft ntfs-3g $P $M; }
+mnt() { ft ntfs-3g -o no_detach $P $M & until mountpoint -q $M; do kill -0 $!; sleep 0.1; done; }
 put() { mkdir -p "$(dirname "$M/$1")"; printf "$2" > "$M/$1"; touch -d "$3" "$M/$1"; }
 mnt
 put readme.txt 'Sample disk for the storage reader.\n' '2021-01-10 09:00'
@@ -69,7 +69,7 @@ put Documents/deleted.txt 'This file has been deleted.\n' '2021-02-14 00:00'
 put Removed/gone.txt 'This folder is deleted.\n' '2021-02-15 00:00'
 put Lost/found.txt 'Found only by a sweep of the volume.\n' '2020-11-11 11:11'
 L="$(stat -c %i $M/Lost) $(stat -c %i $M/Lost/found.txt)"
-umount $M
+umount $M; wait
 # Keep the records of /Lost and /Lost/found.txt as they are now (in use), then delete the deleted items.
 python3 - $P save $L <<'PY'
 import sys, struct
@@ -78,7 +78,7 @@ mft = struct.unpack_from('<q', b, 0x30)[0] * bps * spc
 for n in sys.argv[3:]:
     f.seek(mft + int(n) * 1024); open(sys.argv[1] + '.' + n, 'wb').write(f.read(1024))
 PY
-mnt; rm $M/Documents/deleted.txt; rm -r $M/Removed $M/Lost; umount $M
+mnt; rm $M/Documents/deleted.txt; rm -r $M/Removed $M/Lost; umount $M; wait
 # Zero the MFT slots of /Lost and /Lost/found.txt and put their saved records in a free cluster.
 ntfscat $P '$Bitmap' > $W/bitmap
 python3 - $P $W/bitmap $L <<'PY'
