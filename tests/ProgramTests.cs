@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using SYSLocalLibrary;
+using TORTEZA.FileSystemItems;
+using TORTEZA.FileSystemUIComponent.Classes;
+using TORTEZA.FileSystemUIComponent.View;
+using Xunit;
+
+// The program's presenter and view model are singletons bound to one main window: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TORTEZA.FileSystemUIComponent.Tests
+{
+    /// <summary>
+    /// The main window as the program starts it, on the sample disk: start, partition list, scans, saved scans, opening a VHDX.
+    /// </summary>
+    public class ProgramTests : IDisposable
+    {
+        private readonly FileSystemUIComponent m_objForm;
+
+        public ProgramTests()
+        {
+            if (Directory.Exists("Storage"))
+                Directory.Delete("Storage", true);
+            m_objForm = Start();
+        }
+
+        public void Dispose()
+        {
+            m_objForm.Dispose();
+        }
+
+        /// <summary>
+        /// Shows a new main window and waits until it lists the partitions.
+        /// </summary>
+        internal static FileSystemUIComponent Start()
+        {
+            FileSystemUIComponent l_objForm = new FileSystemUIComponent();
+            l_objForm.Show();
+            PumpUntil(() => Field<PartitionViewUsrCntrl>(l_objForm, "m_partView") != null && Field<PartitionViewUsrCntrl>(l_objForm, "m_partView").Parent != null);
+            return l_objForm;
+        }
+
+        internal static T Field<T>(object p_objOwner, string p_strName)
+        {
+            return (T)p_objOwner.GetType().GetField(p_strName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(p_objOwner);
+        }
+
+        internal static void PumpUntil(Func<bool> p_objDone)
+        {
+            for (int i = 0; i < 600 && !p_objDone(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(p_objDone());
+        }
+
+        private PartitionInfo SamplePartition()
+        {
+            return ((PartitionInfo[])typeof(PartitionViewUsrCntrl).GetField("m_PartInfo").GetValue(Field<PartitionViewUsrCntrl>(m_objForm, "m_partView"))).Single();
+        }
+
+        /// <summary>
+        /// Starts a scan as the partition view's Scan or Formatted Scan button does, and waits for its end.
+        /// </summary>
+        private TreeNode Scan(bool p_blFormatted)
+        {
+            string l_strHandler = p_blFormatted ? "m_partView_eGetPartitionFormattedScan" : "m_partView_eGetPartitionForScan";
+            typeof(FileSystemUIComponent).GetMethod(l_strHandler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_objForm, new object[] { SamplePartition() });
+            PumpUntil(() => !Field<System.ComponentModel.BackgroundWorker>(m_objForm, "backgroundWorkerScan").IsBusy && Field<TreeView>(m_objForm, "sysTreeViewExplore").Nodes.Count > 0);
+            Application.DoEvents();
+            return Field<TreeView>(m_objForm, "sysTreeViewExplore").Nodes[0];
+        }
+
+        private static TreeNode Node(TreeNode p_objRoot, string p_strPath)
+        {
+            TreeNode l_objNode = p_objRoot;
+            foreach (string l_strName in p_strPath.Split('\\'))
+                l_objNode = l_objNode.Nodes.Cast<TreeNode>().Single(n => n.Text == l_strName);
+            return l_objNode;
+        }
+
+        [Fact]
+        public void StartShowsTheDemoTitleResourceCaptionsAndThePartitionList()
+        {
+            Assert.Equal("TORTEZA Disk Viewer v1.0 (Demo Version)", m_objForm.Text);
+            ClassResourceManager l_objResources = new ClassResourceManager("TORTEZA.FileSystemUIComponent.FileSystemUIComponent", typeof(FileSystemUIComponent).Assembly);
+            Assert.Equal(l_objResources.GetString("FILESYSTEMUICOMPONENT_TOOLSTRIP_OPEN", "en") + "      (Alt+O)", Field<ToolStripMenuItem>(m_objForm, "scanFileToolStripMenuItem").Text);
+            Assert.Equal("Save", Common._ShortcutKeys[(int)(Keys.Control | Keys.S)]);
+            ListView l_objList = Field<PartitionViewUsrCntrl>(m_objForm, "m_partView").Controls.Find("driveLstView", true).OfType<ListView>().Single();
+            Assert.Equal(new[] { "Hard Disk Drives: SAMPLE (C:)" }, l_objList.Items.Cast<ListViewItem>().Select(i => i.Group.Header + ": " + i.Text));
+        }
+
+        [Fact]
+        public void ScanShowsTheFoldersDeletedOnesRedAndSavesTheFoldersThatHoldFiles()
+        {
+            TreeNode l_objRoot = Scan(false);
+            Assert.Equal("SAMPLE (C:)", l_objRoot.Text);
+            Assert.Equal(new[] { "Archive", "Documents", "Pictures", "Removed" }, Node(l_objRoot, "Root").Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(n => n));
+            Assert.Equal(Color.Red, Node(l_objRoot, "Root\\Removed").ForeColor);
+            Assert.True(Node(l_objRoot, "Root\\Documents\\Letters").NodeFont.Bold);
+            Assert.False(Node(l_objRoot, "Root\\Archive").NodeFont.Bold, Node(l_objRoot, "Root\\Archive").NodeFont.Style.ToString());
+            Assert.DoesNotContain(Node(l_objRoot, "Root").Nodes.Cast<TreeNode>(), n => n.Text == "Lost");
+
+            // The saved scan holds the folders that hold files, and loads back as the program loads it.
+            DataTable l_dtSaved = new DataBaseManager().getAllFolderItemContent(SamplePartition().PartitionID, ScanType.Normal);
+            List<long> l_lstSaved = l_dtSaved.Rows.Cast<DataRow>().Select(r => (long)r[0]).ToList();
+            Assert.Contains(long.Parse(Node(l_objRoot, "Root\\Documents\\Letters").Name), l_lstSaved);
+            Assert.DoesNotContain(long.Parse(Node(l_objRoot, "Root\\Archive").Name), l_lstSaved);
+        }
+
+        [Fact]
+        public void FormattedScanFindsTheRecordsTheMftNoLongerLists()
+        {
+            TreeNode l_objRoot = Scan(true);
+            Assert.True(Node(l_objRoot, "Root\\Lost").NodeFont.Bold);
+            Assert.True(File.Exists(Path.Combine("Storage", SamplePartition().PartitionID.PartitionIdOrOffset + "_Formatted.sqlite")));
+        }
+
+        [Fact]
+        public void OpeningAVhdxShowsItsPartitionsAndFoldersAndAnotherFileIsRefused()
+        {
+            ViewModelManager l_objManager = ViewModelManager.GetManagerInstance();
+            List<string> l_lstPaths = new List<string> { Path.GetFullPath("sample-disk.vhdx") };
+            Assert.True(l_objManager.ProcessPartitions(ref l_lstPaths));
+            TreeNode l_objRoot = Field<TreeNode>(m_objForm, "m_objRootNodeExplorer");
+            Assert.Equal(Path.GetFullPath("sample-disk.vhdx"), l_objRoot.Text);
+            Assert.NotNull(Node(l_objRoot, "SAMPLE\\Root\\Documents\\Letters"));
+
+            List<string> l_lstOther = new List<string> { Path.GetFullPath("sample-disk.img") };
+            Assert.False(l_objManager.ProcessPartitions(ref l_lstOther));
+        }
+    }
+}
