@@ -616,9 +616,9 @@ namespace TORTEZA.FileSystemUIComponent
                         startInfo.Verb = "open";
                         FileViewer = System.Diagnostics.Process.Start(startInfo);
                     }
-                    // The report path is relative to the application's base directory and is
-                    // opened only if the file exists.
-                    string strFilePath = System.AppDomain.CurrentDomain.BaseDirectory + m_strExportReportPath;
+                    // The export's failure report, written in the destination folder, is opened
+                    // only if the file exists.
+                    string strFilePath = m_ObjStrDestPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + "FailureReport.csv";
                     if (File.Exists(strFilePath))
                     {
                         if (objResult == DialogResult.OK)

@@ -1051,16 +1051,17 @@ namespace TORTEZA.FileSystemUIComponent
             List<KeyValuePair<FileID, string>> p_objFileIdPathLst = objParams.listFileIdsAndPath;
             List<KeyValuePair<FolderID, string>> p_objFolderIdPathLst = objParams.listFolderIdsAndPath;
 
-            // Clears any earlier stop state on the manager before a new run.
+            // Clears any earlier stop state on the manager before a new run, and lets the run's
+            // first failure start the failure report in this run's destination.
             objViewModelManager.blStopExport = false;
+            objViewModelManager.m_boolIsCSVGenerated = false;
             if (string.IsNullOrEmpty(p_strDestPath) || (p_objFileIdPathLst == null && p_objFolderIdPathLst == null))
             {
                 return blExport;
             }
             if (p_objFileIdPathLst != null)
             {
-                // m_SaveFile stays true while files are saved. An early return leaves it set, and
-                // ShowFolderItems and ProcessSearch clear it again.
+                // m_SaveFile stays true while files are saved; every way out clears it again.
                 objViewModelManager.m_SaveFile = true;
 
                 foreach (KeyValuePair<FileID, string> objFileWithID in p_objFileIdPathLst)
@@ -1068,6 +1069,7 @@ namespace TORTEZA.FileSystemUIComponent
                     if (m_StopExtract)
                     {
                         m_StopExtract = false;
+                        objViewModelManager.m_SaveFile = false;
                         return blExport;
                     }
                     // A cancel through the worker sets e.Cancel, so RunWorkerCompleted reports the
@@ -1075,6 +1077,7 @@ namespace TORTEZA.FileSystemUIComponent
                     if (objFileSystemComponent.m_objExportWorker.CancellationPending)
                     {
                         e.Cancel = true;
+                        objViewModelManager.m_SaveFile = false;
                         return blExport;
                     }
                     // Normalises the destination to end in exactly one separator. For example,
@@ -1094,19 +1097,19 @@ namespace TORTEZA.FileSystemUIComponent
                     if (m_StopExtract)
                     {
                         m_StopExtract = false;
+                        objViewModelManager.m_SaveFile = false;
                         return blExport;
                     }
                     if (objFileSystemComponent.m_objExportWorker.CancellationPending)
                     {
                         e.Cancel = true;
+                        objViewModelManager.m_SaveFile = false;
                         return blExport;
                     }
                     objViewModelManager.SaveFolder(p_strDestPath, objFolderIdAndPath.Key, objFolderIdAndPath.Value);
                 }
+                objViewModelManager.m_SaveFile = false;
             }
-            // Reset after a run that was not stopped, so a later export starts with this flag
-            // false.
-            objViewModelManager.m_boolIsCSVGenerated = false;
             blExport = true;
             return blExport;
         }

@@ -64,7 +64,6 @@ namespace TORTEZA.FileSystemUIComponent
             m_btnClose.Click += new EventHandler(m_btnClose_Click);
             l_pnlBottom.Controls.Add(m_btnClose);
             CancelButton = m_btnClose;
-            ActiveControl = m_btnClose;
 
             Controls.Add(m_picPreview);
             Controls.Add(m_txtPreview);
@@ -72,6 +71,15 @@ namespace TORTEZA.FileSystemUIComponent
             Controls.Add(l_pnlBottom);
 
             Classes.ApplicationFontSettings.Instance().ChangeFont(this);
+        }
+
+        /// <summary>
+        /// The Close button gets the focus, so that a text shown is not selected.
+        /// </summary>
+        protected override void OnShown(EventArgs p_objArgs)
+        {
+            base.OnShown(p_objArgs);
+            ActiveControl = m_btnClose;
         }
 
         /// <summary>

@@ -1737,8 +1737,9 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                     Directory.CreateDirectory(ret_strCreateDir);
                 }
                 // Each non-empty segment is sanitised as a file name and created in turn, so
-                // "\\A\\B" creates Dest\\A and then Dest\\A\\B.
-                arrSplitFilePath = p_strFilePath.Split(Path.DirectorySeparatorChar);
+                // "\\A\\B" creates Dest\\A and then Dest\\A\\B. The reader's paths are "\"-separated
+                // on every system, so "\" splits them where the system's separator is another.
+                arrSplitFilePath = p_strFilePath.Split('\\', Path.DirectorySeparatorChar);
 
                 if (arrSplitFilePath != null && arrSplitFilePath.Length > 0)
                 {
@@ -1827,10 +1828,12 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             {
                 m_SaveFile = true;
                 m_strPath = p_strPath;
-                if (m_objStorageReader != null)
+                // The folder is listed by the reader that found it (a disk or an opened file).
+                IStorageReader l_objReader;
+                if (p_objFoldrId.ReaderID != null && m_dictReaderIDToReaderObjMap.TryGetValue(p_objFoldrId.ReaderID, out l_objReader))
                 {
-                    m_StorageReader = m_objStorageReader;
-                    (m_objStorageReader as PrinoVex.Storage.StorageReader).GetFolderFiles(p_objFoldrId, p_OriginalFilePath);
+                    m_StorageReader = l_objReader;
+                    (l_objReader as PrinoVex.Storage.StorageReader).GetFolderFiles(p_objFoldrId, p_OriginalFilePath);
                 }
             }
             catch (Exception expx)

@@ -78,6 +78,32 @@ namespace TORTEZA.FileSystemUIComponent.View
             }
         }
 
+        /// <summary>
+        /// The controls laid over the items (the Scan buttons) never overlap one another, so their
+        /// order among themselves does not matter; under Mono, reordering them (BringToFront) puts
+        /// the last one moved under the list's item area, where it cannot be seen. They keep the
+        /// order they were added in.
+        /// </summary>
+        protected override Control.ControlCollection CreateControlsInstance()
+        {
+            return new OverlayControlCollection(this);
+        }
+
+        /// <summary>
+        /// The list's control collection, in which a change of a control's index is ignored.
+        /// </summary>
+        private class OverlayControlCollection : Control.ControlCollection
+        {
+            public OverlayControlCollection(Control p_objOwner)
+                : base(p_objOwner)
+            {
+            }
+
+            public override void SetChildIndex(Control p_objChild, int p_iNewIndex)
+            {
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)
