@@ -124,7 +124,8 @@ namespace TORTEZA.FileSystemUIComponent
                         {
                             // A partition tag lists the partition's items by reader ID and starts
                             // no background work.
-                            objFSUICompPresenter.ShowPartitionItems(strReaderID);
+                            m_objExploreUsrCntrl.BindDataTableToGridview(strReaderID);
+                            m_objExploreUsrCntrl.BindNewDataGridInUI();
                         }
                         else if (objTagProp != null && objTagProp.objTag.GetType().ToString().ToLower().Equals("torteza.filesystemitems.sysfolder"))
                         {

@@ -985,6 +985,11 @@ namespace TORTEZA.FileSystemUIComponent
         {
             if (objFileSystemComponent != null)
             {
+                // A file found for a listing becomes a row of the grid that asked for it.
+                if (objFileSystemComponent.m_objExploreUsrCntrl != null)
+                    objFileSystemComponent.m_objExploreUsrCntrl.AddFoundFile(p_objFile, p_strReaderID);
+                if (objFileSystemComponent.m_objSrchUsrCntrl != null)
+                    objFileSystemComponent.m_objSrchUsrCntrl.AddFoundFile(p_objFile, p_strReaderID);
                 if (objFileSystemComponent.InvokeRequired)
                 {
                     objFileSystemComponent.Invoke(new AddFileInfo(objFileSystemComponent.AddFileInfo), new object[] { p_objFile, p_strReaderID });

@@ -1462,7 +1462,7 @@ namespace TORTEZA.FileSystemUIComponent
                         Common._readerIdAndFileName.TryGetValue(strReaderId, out strOutLookFilePath);
                     }
 
-                    if (!strOutLookFilePath.ToLower().Contains(".dmg"))
+                    if (string.IsNullOrEmpty(strOutLookFilePath) || !strOutLookFilePath.ToLower().Contains(".dmg"))
                     {
                         eExtractFile(oExtractFileParams, out ExtractedFilePath);
                     }

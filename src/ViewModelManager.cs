@@ -615,9 +615,6 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             IStorageReader l_objStorageReader = null;
             try
             {
-                // The passed reader ID is replaced with that of m_objStorageReader, which must
-                // already be set.
-                p_strReaderID = m_objStorageReader.ReaderID;
                 if (m_dictReaderIDToReaderObjMap != null && m_dictReaderIDToReaderObjMap.ContainsKey(p_strReaderID))
                 {
                     l_objStorageReader = m_dictReaderIDToReaderObjMap[p_strReaderID];

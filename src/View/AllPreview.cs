@@ -416,7 +416,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                 DataGridViewRow Row = DataGridView.Rows[e.RowIndex];
 
                 #region CHECKBOXCELL EVENT
-                if (e.ColumnIndex == DataGridView.Columns[" "].Index)
+                if (DataGridView.Columns.Contains(" ") && e.ColumnIndex == DataGridView.Columns[" "].Index)
                 {
                     // The header box's handler is detached while it is set from here, otherwise it
                     // would write its state into every row through SetCheckedStatus and raise
