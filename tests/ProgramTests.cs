@@ -125,6 +125,42 @@ namespace TORTEZA.FileSystemUIComponent.Tests
             Assert.True(File.Exists(Path.Combine("Storage", SamplePartition().PartitionID.PartitionIdOrOffset + "_Formatted.sqlite")));
         }
 
+        /// <summary>
+        /// Clicks a node of the explore tree as the mouse does, and waits for its files to be listed.
+        /// </summary>
+        private DataTable ClickFolder(TreeNode p_objNode)
+        {
+            Rectangle l_rctBounds = p_objNode.Bounds;
+            typeof(FileSystemUIComponent).GetMethod("sysTreeViewExplore_MouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(m_objForm, new object[] { p_objNode.TreeView, new MouseEventArgs(MouseButtons.Left, 1, l_rctBounds.X + 2, l_rctBounds.Y + 2, 0) });
+            PumpUntil(() => p_objNode.TreeView.Enabled);
+            Application.DoEvents();
+            return m_objForm.m_objExploreUsrCntrl.getDataSource();
+        }
+
+        [Fact]
+        public void ClickingAFolderListsItsFilesWithTheirCountAndARowPreviewExtractsTheFile()
+        {
+            TreeNode l_objRoot = Scan(false);
+            l_objRoot.ExpandAll();
+            DataTable l_dtFiles = ClickFolder(Node(l_objRoot, "Root\\Documents"));
+            Assert.Equal(new[] { "Annual Report.txt", "deleted.txt", "notes.txt", "sparse.bin" }, l_dtFiles.Rows.Cast<DataRow>().Select(r => (string)r["Name"]).OrderBy(n => n));
+            Assert.Equal("Item Count: 4", Field<Control>(m_objForm, "sysLabelScanning").Text);
+            Assert.True(l_dtFiles.Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "deleted.txt")["IsDeleted"].Equals(true));
+
+            // A row click extracts the file for the preview through the form's handler.
+            DataRow l_objRow = l_dtFiles.Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Annual Report.txt");
+            FileID l_objFileID = new FileID { FileNodeNumber = Convert.ToInt64(l_objRow["FileNodeNumber"]), ParentFolderID = (FolderID)l_objRow["ParentFolderNodeNumber"] };
+            object[] l_arrArgs = { l_objFileID, "Annual Report.txt", null };
+            typeof(FileSystemUIComponent).GetMethod("m_objExploreUsrCntrl_eExtractFile", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_objForm, l_arrArgs);
+            string l_strText = File.ReadAllText((string)l_arrArgs[2]);
+            Assert.Equal(7680, l_strText.Length);
+            Assert.StartsWith("Annual report line 0001", l_strText);
+
+            // The root folder lists the files at the top of the partition.
+            Assert.Contains("readme.txt", ClickFolder(Node(l_objRoot, "Root")).Rows.Cast<DataRow>().Select(r => (string)r["Name"]));
+        }
+
         [Fact]
         public void OpeningAVhdxShowsItsPartitionsAndFoldersAndAnotherFileIsRefused()
         {
