@@ -90,6 +90,10 @@ namespace TORTEZA.FileSystemUIComponent
                 ToolStrpMnuItmCollapse.Image = Resources.folder16;
                 ToolStrpMnuItmCollapse.Click += new EventHandler(f_ToolStrpMnuItmCollapse_Click);
                 ContextMenuStripTree.Items.Add(ToolStrpMnuItmCollapse);
+                ContextMenuStripTree.Items.Add(_ContextMenuStripExpandAll, null, f_ToolStrpMnuItmExpandAll_Click);
+                ContextMenuStripTree.Items.Add(_ContextMenuStripCollapseAll, null, f_ToolStrpMnuItmCollapseAll_Click);
+                ContextMenuStripTree.Items.Add(_ContextMenuStripClose, null, f_ToolStrpMnuItm_Click).Enabled = toolStripBtn_Close.Enabled;
+                ContextMenuStripTree.Items.Add(_ContextMenuStripCloseAll, null, f_ToolStrpMnuItmCloseAll_Click);
 
                 // A new context menu is built on each right click and shown at the screen cursor
                 // position, not at the tree-relative e.X and e.Y.
@@ -548,11 +552,9 @@ namespace TORTEZA.FileSystemUIComponent
                     {
                         case "exNavigationPanelExplore":
                             exNavigationBar.SelectedPanel = exNavigationPanelExplore;
-                            exNavigationBar.SelectedPanel.Name = exNavigationPanelExplore.Name;
                             break;
                         case "exNavigationPanelSearch":
                             exNavigationBar.SelectedPanel = exNavigationPanelSearch;
-                            exNavigationBar.SelectedPanel.Name = exNavigationPanelSearch.Name;
                             break;
 
                     }
