@@ -118,6 +118,32 @@ namespace TORTEZA.FileSystemUIComponent.Tests
         }
 
         [Fact]
+        public void ScanningAgainOffersThePreviousScanAndYesLoadsItWithTheSameBoldFolders()
+        {
+            Scan(false);
+            List<string> l_lstAsked = new List<string>();
+            using (System.Windows.Forms.Timer l_objAnswer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                // Answers Yes to the question ("Would you like to Load from previous scan ?") the second scan asks.
+                l_objAnswer.Tick += (s, e) =>
+                {
+                    foreach (Form l_frmOpen in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        l_lstAsked.Add(string.Join("|", l_frmOpen.Controls.OfType<Button>().Select(b => b.Text)));
+                        l_frmOpen.Controls.OfType<Button>().Single(b => b.Text == "Yes").PerformClick();
+                    }
+                };
+                l_objAnswer.Start();
+                Field<TreeView>(m_objForm, "sysTreeViewExplore").Nodes.Clear();
+                TreeNode l_objRoot = Scan(false);
+                Assert.Equal(new[] { "Yes|No" }, l_lstAsked);
+                Assert.Equal("Loading : 100%", Field<Control>(m_objForm, "sysLabelScanning").Text);
+                Assert.True(Node(l_objRoot, "Root\\Documents\\Letters").NodeFont.Bold);
+                Assert.False(Node(l_objRoot, "Root\\Archive").NodeFont.Bold);
+            }
+        }
+
+        [Fact]
         public void FormattedScanFindsTheRecordsTheMftNoLongerLists()
         {
             TreeNode l_objRoot = Scan(true);
