@@ -106,7 +106,7 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 return;
             }
-            AddFileRow(l_dtFound, p_objFile, p_strReaderID);
+            AddFileRow(m_objRowHelper, l_dtFound, p_objFile, p_strReaderID);
         }
 
         /// <summary>
@@ -204,13 +204,13 @@ namespace TORTEZA.FileSystemUIComponent
         }
 
         /// <summary>
-        /// Adds the row of a found file to the table: the helper fills the grid's columns, and the
-        /// reader id and path are completed from what the reader gave.
+        /// Adds the row of a found file to the table (of the explore or the search grid): the helper
+        /// fills the grid's columns, and the reader id and path are completed from what the reader gave.
         /// </summary>
-        private void AddFileRow(DataTable p_dtRows, SysFile p_objFile, string p_strReaderID)
+        internal static void AddFileRow(Helper p_objRowHelper, DataTable p_dtRows, SysFile p_objFile, string p_strReaderID)
         {
             int l_iCount = p_dtRows.Rows.Count;
-            m_objRowHelper.AddRow(ref p_dtRows, p_objFile, false);
+            p_objRowHelper.AddRow(ref p_dtRows, p_objFile, false);
             if (p_dtRows.Rows.Count > l_iCount)
             {
                 DataRow l_objRow = p_dtRows.Rows[l_iCount];

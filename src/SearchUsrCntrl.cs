@@ -176,17 +176,7 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 return;
             }
-            int l_iCount = l_dtFound.Rows.Count;
-            m_objRowHelper.AddRow(ref l_dtFound, p_objFile, false);
-            if (l_dtFound.Rows.Count > l_iCount)
-            {
-                DataRow l_objRow = l_dtFound.Rows[l_iCount];
-                if (l_objRow["ReaderID"] == DBNull.Value || string.IsNullOrEmpty((string)l_objRow["ReaderID"]))
-                {
-                    l_objRow["ReaderID"] = p_strReaderID;
-                }
-                l_objRow["File Path"] = p_objFile.FolderPath;
-            }
+            ExploreUsrCntrl.AddFileRow(m_objRowHelper, l_dtFound, p_objFile, p_strReaderID);
         }
 
         private void m_btnSearch_Click(object sender, EventArgs e)

@@ -188,6 +188,21 @@ namespace TORTEZA.FileSystemUIComponent.Tests
         }
 
         [Fact]
+        public void SearchListsTheMatchingFilesOfTheCheckedFoldersOnly()
+        {
+            Scan(false);
+            TreeView l_objSearchTree = Field<TreeView>(m_objForm, "sysTreeViewSearch");
+            Node(l_objSearchTree.Nodes[0], "Root\\Pictures").Checked = true;
+            Node(l_objSearchTree.Nodes[0], "Root\\Removed").Checked = true;
+            SearchUsrCntrl l_objSearch = m_objForm.m_objSrchUsrCntrl;
+            Field<TextBox>(l_objSearch, "m_txtName").Text = "o";
+            Field<Button>(l_objSearch, "m_btnSearch").PerformClick();
+            PumpUntil(() => Field<Button>(l_objSearch, "m_btnSearch").Enabled);
+            Assert.Equal(new[] { "gone.txt", "logo.png", "photo.bmp" }, l_objSearch.getDataSource().Rows.Cast<DataRow>().Select(r => (string)r["Name"]).OrderBy(n => n));
+            Assert.Equal("Item Count: 3", Field<Control>(m_objForm, "sysLabelScanning").Text);
+        }
+
+        [Fact]
         public void OpeningAVhdxShowsItsPartitionsAndFoldersAndAnotherFileIsRefused()
         {
             ViewModelManager l_objManager = ViewModelManager.GetManagerInstance();
