@@ -104,6 +104,20 @@ namespace TORTEZA.FileSystemUIComponent.View
             }
         }
 
+        /// <summary>
+        /// How far right of an item's position its icon starts when the icons are spaced 190 pixels
+        /// apart, as the partition view asks (LVM_SETICONSPACING), and are 125 pixels wide. Mono lays
+        /// the items out without that spacing, at the left edge, so the controls laid over them are
+        /// moved right by this margin to keep the place they were given relative to the icon.
+        /// </summary>
+        private const int ICON_SPACING_MARGIN = (190 - 125) / 2;
+
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            e.Control.Left += ICON_SPACING_MARGIN;
+            base.OnControlAdded(e);
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)
