@@ -235,11 +235,5 @@ namespace TORTEZA.FileSystemUIComponent
             UpdateDataGrid();
             return m_filesData.Rows.Count;
         }
-
-        private static void LogError(Exception p_objExc)
-        {
-            Common.LogFile.Error(p_objExc.Message);
-            Common.LogFile.Error(p_objExc.StackTrace);
-        }
     }
 }

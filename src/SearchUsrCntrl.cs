@@ -300,11 +300,5 @@ namespace TORTEZA.FileSystemUIComponent
             l_dtpNew.Width = 110;
             return l_dtpNew;
         }
-
-        private static void LogError(Exception p_objExc)
-        {
-            Common.LogFile.Error(p_objExc.Message);
-            Common.LogFile.Error(p_objExc.StackTrace);
-        }
     }
 }

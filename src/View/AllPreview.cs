@@ -163,7 +163,7 @@ namespace TORTEZA.FileSystemUIComponent.View
             }
         }
 
-        private void LogError(Exception p_objExc)
+        protected void LogError(Exception p_objExc)
         {
             if (p_objExc != null)
             {
