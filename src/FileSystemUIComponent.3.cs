@@ -126,13 +126,27 @@ namespace TORTEZA.FileSystemUIComponent
                     strParentFolderName = strParentFolderName.Substring(0, strParentFolderName.IndexOf('\\'));
                 }
 
-                // Add new node to clicked partition node.
-                f_objNodesCollection = f_objRoot.Nodes.Find(p_objFolder.ParentFolderID.ToString(), true);
+                // Add new node to clicked partition node. Record numbers repeat from one partition to
+                // the next, so under an opened file's partition nodes only the folder's own is searched.
+                TreeNode objPartitionNode = null;
+                foreach (TreeNode objNode in f_objRoot.Nodes)
+                {
+                    TagProperies objNodeTag = objNode.Tag as TagProperies;
+                    if (objNodeTag != null && objNodeTag.objTag is PartitionInfo && ((PartitionInfo)objNodeTag.objTag).PartitionID.PartitionIdOrOffset == p_objFolder.FolderID.PartitionID.PartitionIdOrOffset)
+                    {
+                        objPartitionNode = objNode;
+                    }
+                }
+                f_objNodesCollection = (objPartitionNode ?? f_objRoot).Nodes.Find(p_objFolder.ParentFolderID.ToString(), true);
                 
 
                 if (f_objNodesCollection != null && f_objNodesCollection.Length != 0)
                 {
                     f_objParent = f_objNodesCollection[0];
+                }
+                else if (objPartitionNode != null)
+                {
+                    f_objParent = objPartitionNode;
                 }
                 else if(f_objRoot.Nodes != null && f_objRoot.Nodes.Count > 0)
                 {

@@ -215,5 +215,27 @@ namespace TORTEZA.FileSystemUIComponent.Tests
             List<string> l_lstOther = new List<string> { Path.GetFullPath("sample-disk.img") };
             Assert.False(l_objManager.ProcessPartitions(ref l_lstOther));
         }
+
+        [Fact]
+        public void EachPartitionOfAnOpenedFileHoldsItsOwnFolders()
+        {
+            List<string> l_lstPaths = new List<string> { Path.GetFullPath("sample-disk.vhdx") };
+            Assert.True(ViewModelManager.GetManagerInstance().ProcessPartitions(ref l_lstPaths));
+            TreeNode l_objRoot = Field<TreeNode>(m_objForm, "m_objRootNodeExplorer");
+            PartitionId l_objSample = ((PartitionInfo)((TagProperies)Node(l_objRoot, "SAMPLE").Tag).objTag).PartitionID;
+
+            // A second partition of the file, found after the first: its record numbers are the first's.
+            PartitionId l_objBeta = new PartitionId { PartitionIdOrOffset = l_objSample.PartitionIdOrOffset + 1, ReaderId = l_objSample.ReaderId };
+            FileSystemUIComponentPresenter l_objPresenter = FileSystemUIComponentPresenter.GetPresenterInstance();
+            l_objPresenter.ShowPartitionInfo(new PartitionInfo { PartitionLabel = "BETA", PartitionID = l_objBeta });
+            l_objPresenter.AddFolder(new SysFolder { Name = "Root", FolderPath = "\\", FolderID = new FolderID { FolderNodeNumber = 5, PartitionID = l_objBeta }, ParentFolderID = new FolderID { FolderNodeNumber = 5, PartitionID = l_objBeta } });
+            l_objPresenter.AddFolder(new SysFolder { Name = "Music", FolderPath = "\\Music", FolderID = new FolderID { FolderNodeNumber = 65, PartitionID = l_objBeta }, ParentFolderID = new FolderID { FolderNodeNumber = 5, PartitionID = l_objBeta } });
+
+            foreach (TreeNode l_objTreeRoot in new[] { l_objRoot, Field<TreeNode>(m_objForm, "m_objRootNodesearch") })
+            {
+                Assert.Equal(new[] { "Archive", "Documents", "Pictures", "Removed" }, Node(l_objTreeRoot, "SAMPLE\\Root").Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(n => n));
+                Assert.NotNull(Node(l_objTreeRoot, "BETA\\Root\\Music"));
+            }
+        }
     }
 }
