@@ -604,9 +604,7 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 try
                 {
-                    m_objExportProgress.Enabled = false;
                     m_objExportProgress.Close();
-                    m_objExportProgress.Dispose();
 
                     if (!this.exNavigationBar.SelectedPanel.Name.Equals("exNavigationPanelSearch"))
                     {
@@ -716,12 +714,9 @@ namespace TORTEZA.FileSystemUIComponent
 
                             //stop the extraction
                             m_objExportProgress_eExportStopBtnClicked();
-                            // The progress view is disposed here, so code that still uses
-                            // m_objExportProgress after this point works on a disposed form; its
-                            // calls are wrapped in try/catch.
-                            m_objExportProgress.Enabled = false;
+                            // Closing the progress view ends its ShowDialog; it is not disposed
+                            // inside its own modal loop, which would keep that loop from returning.
                             m_objExportProgress.Close();
-                            m_objExportProgress.Dispose();
                             toolStripBtn_Extract.Enabled = true;
                             // Choosing No stops the extraction, closes the progress dialog and
                             // clears status, so the loop ends after this pass.
