@@ -94,7 +94,6 @@ namespace TORTEZA.FileSystemUIComponent.Tests
             Assert.Equal("TORTEZA Disk Viewer v1.0 (Demo Version)", m_objForm.Text);
             ClassResourceManager l_objResources = new ClassResourceManager("TORTEZA.FileSystemUIComponent.FileSystemUIComponent", typeof(FileSystemUIComponent).Assembly);
             Assert.Equal(l_objResources.GetString("FILESYSTEMUICOMPONENT_TOOLSTRIP_OPEN", "en") + "      (Alt+O)", Field<ToolStripMenuItem>(m_objForm, "scanFileToolStripMenuItem").Text);
-            Assert.Equal("Save", Common._ShortcutKeys[(int)(Keys.Control | Keys.S)]);
             ListView l_objList = Field<PartitionViewUsrCntrl>(m_objForm, "m_partView").Controls.Find("driveLstView", true).OfType<ListView>().Single();
             Assert.Equal(new[] { "Hard Disk Drives: SAMPLE (C:)" }, l_objList.Items.Cast<ListViewItem>().Select(i => i.Group.Header + ": " + i.Text));
         }

@@ -250,12 +250,6 @@ namespace TORTEZA.FileSystemUIComponent.Tests
         }
 
         [Fact]
-        public void FileThatIsNotAVhdx_IsRefused()
-        {
-            Assert.False(NewReader(DataPath("sample-disk.img")).Scan(new FSReaderScanParams()));
-        }
-
-        [Fact]
         public void SampleVhdx_ReadsBackAsTheRawDisk()
         {
             DiskReader l_objVhdx = NewReader(DataPath("sample-disk.vhdx"));

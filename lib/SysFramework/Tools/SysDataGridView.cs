@@ -117,20 +117,6 @@ namespace SysFramework.Tools.SysDataGridView
         }
 
         /// <summary>
-        /// An edited cell gives back its value: it is written to the cache source.
-        /// </summary>
-        protected override void OnCellValuePushed(DataGridViewCellValueEventArgs e)
-        {
-            DataRow l_objRow = GetCacheRow(e.RowIndex);
-            string l_strColumn = GetCacheColumnName(e.ColumnIndex);
-            if (l_objRow != null && l_strColumn != null)
-            {
-                l_objRow[l_strColumn] = (e.Value == null) ? DBNull.Value : e.Value;
-            }
-            base.OnCellValuePushed(e);
-        }
-
-        /// <summary>
         /// A click on a check box cell that the grid does not edit itself (a read-only grid) flips
         /// the value in the cache source before the CellClick handlers run, so they read the new
         /// state.

@@ -6,16 +6,10 @@ namespace SysFramework.Tools.SysDataGridView
 {
     /// <summary>
     /// The toolkit's list of items with properties (files, mails): a <see cref="SysDataGridView"/>
-    /// that can mark deleted rows (red text) and unread rows (bold text) from bool columns of the
-    /// cache source.
+    /// that can mark deleted rows (red text) from a bool column of the cache source.
     /// </summary>
     public class SysPropertyGridView : SysDataGridView
     {
-        /// <summary>
-        /// Bold font for unread rows, made from the grid's font when first needed.
-        /// </summary>
-        private Font m_objUnreadFont;
-
         /// <summary>
         /// Name of the bool column of the cache source that is true for a deleted item.
         /// </summary>
@@ -32,7 +26,7 @@ namespace SysFramework.Tools.SysDataGridView
         public string ReadDTColumnName { get; set; }
 
         /// <summary>
-        /// Show rows whose <see cref="ReadDTColumnName"/> value is false in bold.
+        /// Whether unread rows are marked; the program sets false, and they are not.
         /// </summary>
         public bool IsMainTainUnReadProperty { get; set; }
 
@@ -43,7 +37,7 @@ namespace SysFramework.Tools.SysDataGridView
         public int PagingSize { get; set; }
 
         /// <summary>
-        /// Marks the cells of deleted and unread rows.
+        /// Marks the cells of deleted rows.
         /// </summary>
         protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
         {
@@ -53,14 +47,6 @@ namespace SysFramework.Tools.SysDataGridView
                 if (IsMainTainDeletedProperty && IsFlagSet(l_objRow, DeletedDTColumnName, true))
                 {
                     e.CellStyle.ForeColor = Color.Red;
-                }
-                if (IsMainTainUnReadProperty && IsFlagSet(l_objRow, ReadDTColumnName, false))
-                {
-                    if (m_objUnreadFont == null)
-                    {
-                        m_objUnreadFont = new Font(Font, FontStyle.Bold);
-                    }
-                    e.CellStyle.Font = m_objUnreadFont;
                 }
             }
             base.OnCellFormatting(e);
