@@ -85,6 +85,15 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
+                // A scan still running is stopped, and its end waited for, before this one clears
+                // the trees and sets its flags: CancelAsync alone does not wait.
+                if (backgroundWorkerScan.IsBusy)
+                {
+                    ViewModelManager.objVMManager.m_objStorageReader.StopScan();
+                    backgroundWorkerScan.CancelAsync();
+                    while (backgroundWorkerScan.IsBusy)
+                        Application.DoEvents();
+                }
                 objFSUICompPresenter.objViewModelManager.m_SaveFile = false;
                 m_FormattedScan = true;
                 m_blStopCurrentProcess = false;
@@ -158,9 +167,7 @@ namespace TORTEZA.FileSystemUIComponent
                         m_ObjScanLoadingMode = true;
                 }
 
-                // CancelAsync only asks for cancellation and does not wait, so if the worker is
-                // still busy the RunWorkerAsync call below throws and the exception goes to
-                // LogError.
+                // An earlier scan was waited for above, so the worker is idle here.
                 if (backgroundWorkerScan.IsBusy)
                 {                    
                     backgroundWorkerScan.CancelAsync();
@@ -187,6 +194,15 @@ namespace TORTEZA.FileSystemUIComponent
             
             try
             {
+                // A scan still running is stopped, and its end waited for, before this one clears
+                // the trees and sets its flags: CancelAsync alone does not wait.
+                if (backgroundWorkerScan.IsBusy)
+                {
+                    ViewModelManager.objVMManager.m_objStorageReader.StopScan();
+                    backgroundWorkerScan.CancelAsync();
+                    while (backgroundWorkerScan.IsBusy)
+                        Application.DoEvents();
+                }
                 objFSUICompPresenter.objViewModelManager.m_SaveFile = false;
                 m_FormattedScan = false;
                 m_blStopCurrentProcess = false;
@@ -248,8 +264,7 @@ namespace TORTEZA.FileSystemUIComponent
                         m_ObjScanLoadingMode = true;
                 }
 
-                // CancelAsync does not wait for the worker to stop, so RunWorkerAsync below throws
-                // if the worker is still busy, and the exception is caught and logged.
+                // An earlier scan was waited for above, so the worker is idle here.
                 if (backgroundWorkerScan.IsBusy)
                 {
                     backgroundWorkerScan.CancelAsync();

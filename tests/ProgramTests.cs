@@ -145,6 +145,8 @@ namespace TORTEZA.FileSystemUIComponent.Tests
         [Fact]
         public void FormattedScanFindsTheRecordsTheMftNoLongerLists()
         {
+            // Started while a normal scan still runs: that one is stopped and the formatted scan runs in its place.
+            typeof(FileSystemUIComponent).GetMethod("m_partView_eGetPartitionForScan", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_objForm, new object[] { SamplePartition() });
             TreeNode l_objRoot = Scan(true);
             Assert.True(Node(l_objRoot, "Root\\Lost").NodeFont.Bold);
             Assert.True(File.Exists(Path.Combine("Storage", SamplePartition().PartitionID.PartitionIdOrOffset + "_Formatted.sqlite")));
