@@ -610,7 +610,14 @@ namespace TORTEZA.FileSystemUIComponent
                     {
                         toolStripBtn_Extract.Enabled = true;
                     }
-                    if (!this.m_StopClick)
+                    // An export that threw shows its error in place of the completion alert, so
+                    // the destination is not opened.
+                    if (null != e.Error)
+                    {
+                        LogError(e.Error);
+                        SysUtil.ShowAlert(Common.AppSettings.Company, Common.AppSettings.Product, e.Error.Message, Choice.OK, IconType.Error);
+                    }
+                    else if (!this.m_StopClick)
                     {
                         objResult = SysUtil.ShowAlert(Common.AppSettings.Company, Common.AppSettings.Product,
                                   Common.Message.FILESYSTEMUICOMPONENT_EXPORT_COMPLETE,

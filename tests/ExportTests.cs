@@ -155,28 +155,48 @@ namespace TORTEZA.FileSystemUIComponent.Tests
         public void ExtractInTheDemo_ShowsThePurchaseMessageWithTheBuyLink_AndNothingElse()
         {
             Assert.True(Common.IsDemoVersion);
-            List<string> l_lstShown = new List<string>();
-            List<Form> l_lstOpenBefore = Application.OpenForms.Cast<Form>().ToList();
-            using (Timer l_objCloser = new Timer { Interval = 200 })
-            {
-                // Reads and closes each dialog the click opens.
-                l_objCloser.Tick += (s, e) =>
-                {
-                    foreach (Form l_frmOpen in Application.OpenForms.Cast<Form>().Except(l_lstOpenBefore).ToList())
-                    {
-                        l_lstShown.Add(l_frmOpen.GetType().Name + ":" + Texts(l_frmOpen));
-                        l_frmOpen.Close();
-                    }
-                };
-                l_objCloser.Start();
-                ((ToolStripButton)typeof(FileSystemUIComponent).GetField("toolStripBtn_Extract", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s_frmMain)).PerformClick();
-            }
-            string l_strShown = Assert.Single(l_lstShown);
+            string l_strShown = Assert.Single(Shown(() => ((ToolStripButton)typeof(FileSystemUIComponent).GetField("toolStripBtn_Extract", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s_frmMain)).PerformClick()));
             Assert.StartsWith("LinkAlertForm:", l_strShown);
             string l_strMessage = FileSystemUIComponentPresenter.GetPresenterInstance().GetResourceName("FILESYSTEMUICOMPONENT_PURCHASE_PRO_VERSION");
             Assert.NotEmpty(l_strMessage);
             Assert.Contains(l_strMessage, l_strShown);
             Assert.Contains(Common.MessageBoxLinkText, l_strShown);
+        }
+
+        [Fact]
+        public void AnExportThatThrows_ShowsItsError_NotTheCompletion()
+        {
+            // The export worker ends so when reading the source fails.
+            typeof(FileSystemUIComponent).GetField("m_objExportProgress", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s_frmMain, new View.ExportProgressView());
+            s_frmMain.m_ObjStrDestPath = s_strOut;
+            RunWorkerCompletedEventArgs l_objEnd = new RunWorkerCompletedEventArgs(null, new IOException("The source could not be read."), false);
+            string l_strShown = Assert.Single(Shown(() => typeof(FileSystemUIComponent).GetMethod("m_objExportWorker_RunWorkerCompleted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(s_frmMain, new object[] { null, l_objEnd })));
+            Assert.Contains("The source could not be read.", l_strShown);
+        }
+
+        /// <summary>
+        /// Runs the action, reading and closing each dialog it opens.
+        /// </summary>
+        private static List<string> Shown(Action p_delAction)
+        {
+            List<string> l_lstShown = new List<string>();
+            List<Form> l_lstOpenBefore = Application.OpenForms.Cast<Form>().ToList();
+            using (Timer l_objCloser = new Timer { Interval = 200 })
+            {
+                l_objCloser.Tick += (s, e) =>
+                {
+                    foreach (Form l_frmOpen in Application.OpenForms.Cast<Form>().Except(l_lstOpenBefore).ToList())
+                    {
+                        // Mono's message box draws its text, which it keeps in msgbox_text.
+                        FieldInfo l_objMessage = l_frmOpen.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        l_lstShown.Add(l_frmOpen.GetType().Name + ":" + Texts(l_frmOpen) + (l_objMessage == null ? "" : l_objMessage.GetValue(l_frmOpen)));
+                        l_frmOpen.Close();
+                    }
+                };
+                l_objCloser.Start();
+                p_delAction();
+            }
+            return l_lstShown;
         }
 
         private static string Texts(Control p_objControl)
