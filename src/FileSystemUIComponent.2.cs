@@ -830,16 +830,20 @@ namespace TORTEZA.FileSystemUIComponent
                 Common.LogFile.Error("End time : " + DateTime.Now.ToString());
                 Common.LogFile.Error("Total time for scanning : " + ts.ToString());
                 Common.LogFile.Error("**********************************************************************************");
+            }
+            catch (Exception objExp)
+            {
+                LogError(objExp);
+            }
+            finally
+            {
+                // The commands come back and the scan ends even when opening the file threw.
                 toolStripBtn_Open.Enabled = true;
                 scanFileToolStripMenuItem.Enabled = true;
                 ExtractToolStripMenuItem.Enabled = true;
                 toolStripBtn_Extract.Enabled = true;
                 m_blIsScanning = false;
             }
-            catch (Exception objExp)
-            {
-                LogError(objExp);
-            } 
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

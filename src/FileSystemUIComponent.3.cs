@@ -157,12 +157,11 @@ namespace TORTEZA.FileSystemUIComponent
                     f_objParent = f_objRoot;
                 }
 
-               // A new Font is created for each bold folder node and is not shared between nodes.
+               // Every bold folder node shares the form's one bold font.
                if (m_lstToMakeFolderBold.Contains(p_objFolder.FolderID.FolderNodeNumber))
                 {
 
-                    Font nodeFont = new Font(new FontFamily("Segoe UI"), 11, FontStyle.Bold, GraphicsUnit.Pixel);
-                    f_objNodeToAdd.NodeFont = nodeFont;
+                    f_objNodeToAdd.NodeFont = m_objBoldNodeFont;
                 }
                 if (p_objFolder.Deleted)
                 {

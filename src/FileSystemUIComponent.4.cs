@@ -216,12 +216,10 @@ namespace TORTEZA.FileSystemUIComponent
                 {
                     // update the search node with folder name
                     TreeNode[] nodes = m_objRootNodeExplorer.Nodes.Find(p_objFile.FileID.ParentFolderID.FolderNodeNumber.ToString(), true);
-                    Font oFont = new Font(new FontFamily("Segoe UI"), 11, FontStyle.Bold, GraphicsUnit.Pixel);
-                    nodes[0].NodeFont = oFont;
+                    nodes[0].NodeFont = m_objBoldNodeFont;
 
                     TreeNode[] nodesrch = m_objRootNodesearch.Nodes.Find(p_objFile.FileID.ParentFolderID.FolderNodeNumber.ToString(), true);
-                    Font oFont1 = new Font(new FontFamily("Segoe UI"), 11, FontStyle.Bold, GraphicsUnit.Pixel);
-                    nodesrch[0].NodeFont = oFont1;
+                    nodesrch[0].NodeFont = m_objBoldNodeFont;
 
                     m_lstOfFolders.Add(p_objFile.FileID.ParentFolderID.FolderNodeNumber);
                 }
@@ -920,7 +918,8 @@ namespace TORTEZA.FileSystemUIComponent
                 {
                     SolidBrush blackTextBrush = new SolidBrush(e.Node.TreeView.ForeColor);
                     string firstPart = e.Node.Text;
-                    e.Graphics.DrawString(firstPart, e.Node.TreeView.Font, blackTextBrush, e.Node.Bounds.X, e.Node.Bounds.Top);                    
+                    e.Graphics.DrawString(firstPart, e.Node.TreeView.Font, blackTextBrush, e.Node.Bounds.X, e.Node.Bounds.Top);
+                    blackTextBrush.Dispose();
                 }
             }
             catch (Exception ex)

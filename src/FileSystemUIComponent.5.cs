@@ -79,7 +79,10 @@ namespace TORTEZA.FileSystemUIComponent
                 this.m_intXAxis = e.X;
                 this.m_intYAxis = e.Y;
 
-                ContextMenuStrip ContextMenuStripTree = new ContextMenuStrip();
+                // The menu of the previous right click is disposed when the next one is built.
+                if (m_objTreeContextMenu != null)
+                    m_objTreeContextMenu.Dispose();
+                ContextMenuStrip ContextMenuStripTree = m_objTreeContextMenu = new ContextMenuStrip();
 
                 ToolStripMenuItem ToolStrpMnuItmExpand = new ToolStripMenuItem(_ContextMenuStripExpand);
                 ToolStrpMnuItmExpand.Image = Resources.explore;
@@ -95,8 +98,8 @@ namespace TORTEZA.FileSystemUIComponent
                 ContextMenuStripTree.Items.Add(_ContextMenuStripClose, null, f_ToolStrpMnuItm_Click).Enabled = toolStripBtn_Close.Enabled;
                 ContextMenuStripTree.Items.Add(_ContextMenuStripCloseAll, null, f_ToolStrpMnuItmCloseAll_Click);
 
-                // A new context menu is built on each right click and shown at the screen cursor
-                // position, not at the tree-relative e.X and e.Y.
+                // The context menu is shown at the screen cursor position, not at the
+                // tree-relative e.X and e.Y.
                 ContextMenuStripTree.Show(MousePosition.X, MousePosition.Y);
                 return;
             }
@@ -192,9 +195,12 @@ namespace TORTEZA.FileSystemUIComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // On completion the loaded data is bound to the grid and the tree is re-enabled,
-            // including after a cancelled run.
-            objFSUICompPresenter.BindNewDataGridInUI();
+            // On completion the loaded data is bound to the grid, also after a cancelled run; a
+            // load that threw is logged instead. The tree is re-enabled either way.
+            if (null != e.Error)
+                LogError(e.Error);
+            else
+                objFSUICompPresenter.BindNewDataGridInUI();
             this.sysTreeViewExplore.Enabled = true;
         }
 
@@ -355,9 +361,9 @@ namespace TORTEZA.FileSystemUIComponent
                     {
                         objExploreNode = this.sysTreeViewExplore.GetNodeAt(this.m_intXAxis, this.m_intYAxis);
                     }
-                    // In the explore panel, when the tree has any nodes, its first root replaces
-                    // the clicked node, so the first drive is the one closed.
-                    if (((this.sysTreeViewExplore != null) && (this.sysTreeViewExplore.Nodes != null)) && (this.sysTreeViewExplore.Nodes.Count > 0))
+                    // In the explore panel, the first root is closed only when no node was
+                    // right-clicked, as for the Close button and key.
+                    if ((objExploreNode == null) && ((this.sysTreeViewExplore != null) && (this.sysTreeViewExplore.Nodes != null)) && (this.sysTreeViewExplore.Nodes.Count > 0))
                     {
                         objExploreNode = this.sysTreeViewExplore.Nodes[0];
                     }
@@ -498,7 +504,10 @@ namespace TORTEZA.FileSystemUIComponent
                 this.m_intYAxis = e.Y;
 
 
-                ContextMenuStrip ContextMenuStripTree = new ContextMenuStrip();
+                // The menu of the previous right click is disposed when the next one is built.
+                if (m_objTreeContextMenu != null)
+                    m_objTreeContextMenu.Dispose();
+                ContextMenuStrip ContextMenuStripTree = m_objTreeContextMenu = new ContextMenuStrip();
                 ToolStripMenuItem ToolStrpMnuItmExpand = new ToolStripMenuItem(_ContextMenuStripExpand);
                 ToolStrpMnuItmExpand.Image = Resources.explore;
                 ToolStrpMnuItmExpand.Click += new EventHandler(f_ToolStrpMnuItmExpand_Click);

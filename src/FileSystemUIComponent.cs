@@ -100,6 +100,11 @@ namespace TORTEZA.FileSystemUIComponent
 
         private ToolTip m_objToolTip;
 
+        private ContextMenuStrip m_objTreeContextMenu;
+
+        // One bold font serves every folder node that holds files.
+        private readonly Font m_objBoldNodeFont = new Font(new FontFamily("Segoe UI"), 11, FontStyle.Bold, GraphicsUnit.Pixel);
+
         private ImageList m_imgList = new ImageList();
 
         private DataTable m_dataTable;
