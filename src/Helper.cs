@@ -517,7 +517,7 @@ namespace TORTEZA.FileSystemUIComponent
         /// <param name="p_bSelNodeStatus"></param>
         internal void AddRow(ref DataTable filesTable, SysFile p_objFile, bool p_bSelNodeStatus, string p_strReaderID)
         {
-            long lSizeInMB = 0;
+            long lSizeInKB = 0;
             try
             {
                 DataRow NewRow = filesTable.NewRow();
@@ -530,14 +530,14 @@ namespace TORTEZA.FileSystemUIComponent
                 NewRow["Created Date"] = p_objFile.Created;
                 NewRow["Modified Date"] = p_objFile.Modified;
                 NewRow["Last Accessed Date"] = p_objFile.LastAccess;
-                lSizeInMB = p_objFile.ActualSize / 1024 / 1024;
-                if (lSizeInMB == 0)
+                lSizeInKB = p_objFile.ActualSize / 1024;
+                if (lSizeInKB == 0)
                 {
                     NewRow["Size (KB)"] = 1;
                 }
                 else
                 {
-                    NewRow["Size (KB)"] = lSizeInMB;
+                    NewRow["Size (KB)"] = lSizeInKB;
                 }
                 NewRow["IsDeleted"] = p_objFile.Deleted;
                 NewRow["FileNodeNumber"] = p_objFile.FileID.FileNodeNumber;
@@ -695,7 +695,7 @@ namespace TORTEZA.FileSystemUIComponent
         /// <param name="p_bSelNodeStatus"></param>
         internal void AddRow(ref DataTable filesTable, SysFile p_objFile, bool p_bSelNodeStatus)
         {
-            long lSizeInMB = 0;
+            long lSizeInKB = 0;
             try
             {
                 DataRow NewRow = filesTable.NewRow();
@@ -711,14 +711,14 @@ namespace TORTEZA.FileSystemUIComponent
                 NewRow["Created Date"] = p_objFile.Created;
                 NewRow["Modified Date"] = p_objFile.Modified;
                 NewRow["Last Accessed Date"] = p_objFile.LastAccess;
-                lSizeInMB = p_objFile.ActualSize / 1024 / 1024;
-                if (lSizeInMB == 0)
+                lSizeInKB = p_objFile.ActualSize / 1024;
+                if (lSizeInKB == 0)
                 {
                     NewRow["Size (KB)"] = 1;
                 }
                 else
                 {
-                    NewRow["Size (KB)"] = lSizeInMB;
+                    NewRow["Size (KB)"] = lSizeInKB;
                 }
                 NewRow["IsDeleted"] = p_objFile.Deleted;
                 NewRow["FileNodeNumber"] = p_objFile.FileID.FileNodeNumber;

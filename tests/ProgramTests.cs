@@ -172,6 +172,7 @@ namespace TORTEZA.FileSystemUIComponent.Tests
             Assert.Equal(new[] { "Annual Report.txt", "deleted.txt", "notes.txt", "sparse.bin" }, l_dtFiles.Rows.Cast<DataRow>().Select(r => (string)r["Name"]).OrderBy(n => n));
             Assert.Equal("Item Count: 4", Field<Control>(m_objForm, "sysLabelScanning").Text);
             Assert.True(l_dtFiles.Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "deleted.txt")["IsDeleted"].Equals(true));
+            Assert.Equal(new long[] { 7, 1, 1, 64 }, l_dtFiles.Rows.Cast<DataRow>().OrderBy(r => (string)r["Name"]).Select(r => (long)r["Size (KB)"]));
 
             // A row click extracts the file for the preview through the form's handler.
             DataRow l_objRow = l_dtFiles.Rows.Cast<DataRow>().Single(r => (string)r["Name"] == "Annual Report.txt");
