@@ -305,7 +305,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             FileStream objFileStream = null;
             byte[] byteData = null;
             int intActSizeWritten = 0;
-            int intSizeWritten = 0;
+            long intSizeWritten = 0;
             FileID[] arrFileID = null;
             SysFile[] arrFiles = null;
             SysFile objFileToExport = null;
@@ -372,7 +372,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                         }
                         catch
                         {
-                            break;
+                            // A failed read ends the save: the cut-short file is removed and the
+                            // error goes to the failure handling below.
+                            objFileStream.Close();
+                            File.Delete(strFilePath);
+                            throw;
                         }
 
                     }
@@ -404,6 +408,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception e)
             {
+                strFilePath = null;
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
@@ -423,7 +428,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             FileStream objFileStream = null;
             byte[] byteData = null;
             int intActSizeWritten = 0;
-            int intSizeWritten = 0;
+            long intSizeWritten = 0;
             FileID[] arrFileID = null;
             SysFile[] arrFiles = null;
             SysFile objFileToExport = null;
@@ -489,7 +494,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                         }
                         catch
                         {
-                            break;
+                            // A failed read ends the save: the cut-short file is removed and the
+                            // error goes to the failure handling below.
+                            objFileStream.Close();
+                            File.Delete(strFilePath);
+                            throw;
                         }
 
                     }
@@ -521,6 +530,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception e)
             {
+                strFilePath = null;
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)

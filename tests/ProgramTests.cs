@@ -11,6 +11,7 @@ using SYSLocalLibrary;
 using TORTEZA.FileSystemItems;
 using TORTEZA.FileSystemUIComponent.Classes;
 using TORTEZA.FileSystemUIComponent.View;
+using TORTEZA.Storage;
 using Xunit;
 
 // The program's presenter and view model are singletons bound to one main window: tests run one at a time.
@@ -185,6 +186,56 @@ namespace TORTEZA.FileSystemUIComponent.Tests
 
             // The root folder lists the files at the top of the partition.
             Assert.Contains("readme.txt", ClickFolder(Node(l_objRoot, "Root")).Rows.Cast<DataRow>().Select(r => (string)r["Name"]));
+        }
+
+        /// <summary>
+        /// A reader whose one file, of 600,000 bytes, gives its first 512,000 bytes and then fails, as a disk read error does.
+        /// </summary>
+        private class FailingReader : IStorageReader
+        {
+            public event FileFound eFileFound { add { } remove { } }
+            public event FolderFound eFolderFound { add { } remove { } }
+            public event PartitionFound ePartitionFound { add { } remove { } }
+            public event UpdateProgress eUpdatePercent { add { } remove { } }
+            public string ReaderID { get { return "failing"; } }
+            public string FilePath { get { return null; } }
+            public SysFile FileToPreview { get; set; }
+            public PartitionInfo[] GetPartitions() { return null; }
+            public bool Scan(FSReaderScanParams p_objParams) { return false; }
+            public void StopScan() { }
+            public void GetRootDirectoryFiles() { }
+            public void GetFolderFiles(FolderID p_objFolderID) { }
+            public SysFile[] GetFiles(FileID[] p_arrFileIDs) { return new[] { new SysFile { Name = "big.bin", ActualSize = 600000 } }; }
+            public void Search(SearchReaderParams p_objParams) { }
+
+            public int Read(FileID p_objFileID, out byte[] p_arrData, long p_lngOffset, int p_intCount)
+            {
+                if (p_lngOffset > 0)
+                    throw new IOException("The disk could not be read.");
+                p_arrData = new byte[p_intCount];
+                return p_intCount;
+            }
+        }
+
+        [Fact]
+        public void ARowPreviewWhoseReadFailsMidwayGivesNoFile()
+        {
+            Dictionary<string, IStorageReader> l_dicReaders = Field<Dictionary<string, IStorageReader>>(ViewModelManager.GetManagerInstance(), "m_dictReaderIDToReaderObjMap");
+            l_dicReaders["failing"] = new FailingReader();
+            typeof(FileSystemUIComponent).GetField("ReaderID", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m_objForm, "failing");
+            string l_strSaved = Path.Combine(Path.GetDirectoryName(typeof(FileSystemUIComponent).Assembly.Location), "TempFolder", "big.bin");
+            File.Delete(l_strSaved);
+            try
+            {
+                object[] l_arrArgs = { new FileID(), "big.bin", null };
+                typeof(FileSystemUIComponent).GetMethod("m_objExploreUsrCntrl_eExtractFile", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_objForm, l_arrArgs);
+                Assert.Null(l_arrArgs[2]);
+                Assert.False(File.Exists(l_strSaved));
+            }
+            finally
+            {
+                l_dicReaders.Remove("failing");
+            }
         }
 
         [Fact]
