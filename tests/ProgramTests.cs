@@ -262,6 +262,13 @@ namespace TORTEZA.FileSystemUIComponent.Tests
             TreeNode l_objRoot = Field<TreeNode>(m_objForm, "m_objRootNodeExplorer");
             Assert.Equal(Path.GetFullPath("sample-disk.vhdx"), l_objRoot.Text);
             Assert.NotNull(Node(l_objRoot, "SAMPLE\\Root\\Documents\\Letters"));
+            // A folder of the file, shown as the Open button shows it, is listed by the file's own reader.
+            m_objForm.UpdateTreeNodes();
+            typeof(FileSystemUIComponent).GetMethod("toolStripButton1_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_objForm, new object[] { null, EventArgs.Empty });
+            l_objRoot.ExpandAll();
+            DataTable l_dtFiles = ClickFolder(Node(l_objRoot, "SAMPLE\\Root\\Pictures"));
+            Assert.Equal(new[] { "logo.png", "photo.bmp" }, l_dtFiles.Rows.Cast<DataRow>().Select(r => (string)r["Name"]).OrderBy(n => n));
+            Assert.All(l_dtFiles.Rows.Cast<DataRow>(), r => Assert.Equal((string)((TagProperies)l_objRoot.Tag).objTag, (string)r["ReaderID"]));
 
             List<string> l_lstOther = new List<string> { Path.GetFullPath("sample-disk.img") };
             Assert.False(l_objManager.ProcessPartitions(ref l_lstOther));
