@@ -522,7 +522,10 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 DataRow NewRow = filesTable.NewRow();
 
-                NewRow[" "] = p_bSelNodeStatus;
+                if (!Common.AppSettings.IsViewerVHDX)
+                {
+                    NewRow[" "] = p_bSelNodeStatus;
+                }
 
                 SetIcon(ref NewRow, p_objFile.Name);
 
@@ -856,7 +859,7 @@ namespace TORTEZA.FileSystemUIComponent
                 int iVisibleRow = dataGridView.PrimaryGrid.LastOnScreenRowIndex - dataGridView.PrimaryGrid.FirstOnScreenRowIndex;
                 for (int i = 0; i <= (iVisibleRow); i++)
                 {
-                    GridRow oGridRow = (GridRow)dataGridView.PrimaryGrid.GetRowFromIndex(i);
+                    GridRow oGridRow = (GridRow)dataGridView.PrimaryGrid.GetRowFromIndex(dataGridView.PrimaryGrid.FirstOnScreenRowIndex + i);
                     long FileNodeNumber = (Int64)oGridRow["FileNodeNumber"].Value;
                     string ReaderID = (string)oGridRow["ReaderID"].Value;
                     long ParentFolderNodeNumber = (Int64)oGridRow["ParentFolderNodeNumber"].Value;
@@ -1875,7 +1878,7 @@ namespace TORTEZA.FileSystemUIComponent
                         }
                         else
                         {
-                            oNodeToReturn = oNode.Nodes;
+                            continue;
                         }
 
                     }
