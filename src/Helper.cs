@@ -579,7 +579,7 @@ namespace TORTEZA.FileSystemUIComponent
                 {
                     p_strExt = p_strExt.ToLower();
                 }
-                IconReader.GetFileIcon(p_strExt, IconReader.IconSize.Small, false);
+                IconReader.GetFileIcon(p_strExt, IconReader.IconSize.Small, false).Dispose();
                 switch (p_strExt)
                 {
                     case ".accdb":
@@ -826,11 +826,11 @@ namespace TORTEZA.FileSystemUIComponent
             string timeString = "";
             if (currentDateTime.Hour == 0)
             {
-                timeString = timeString + "12:" + currentDateTime.Minute + "a.m.";
+                timeString = timeString + "12:" + currentDateTime.Minute.ToString("00") + " a.m.";
             }
             else if (currentDateTime.Hour > 0 && currentDateTime.Hour < 12)
             {
-                timeString = timeString + currentDateTime.Hour + ":" + currentDateTime.Minute + " a.m.";
+                timeString = timeString + currentDateTime.Hour + ":" + currentDateTime.Minute.ToString("00") + " a.m.";
             }
             else if (currentDateTime.Hour >= 12)
             {
@@ -839,7 +839,7 @@ namespace TORTEZA.FileSystemUIComponent
                 {
                     hour = 12;
                 }
-                timeString = timeString + hour + ":" + currentDateTime.Minute + " p.m.";
+                timeString = timeString + hour + ":" + currentDateTime.Minute.ToString("00") + " p.m.";
             }
             return timeString;
 

@@ -1363,6 +1363,8 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception exp)
             {
+                if (objFileStream != null)
+                    objFileStream.Close();
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     // The failure CSV is created lazily on the first error, in the folder the
@@ -1530,6 +1532,8 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception exp)
             {
+                if (objFileStream != null)
+                    objFileStream.Close();
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
@@ -1681,6 +1685,8 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception exp)
             {
+                if (objFileStream != null)
+                    objFileStream.Close();
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
@@ -1819,6 +1825,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                     // reader that is actually exporting.
                     m_StorageReader = m_objStorageReader;
                     m_objStorageReader.GetFolderFiles(p_objFoldrId);
+                    retValue = true;
                 }
             }
             catch (Exception expx)
@@ -1841,6 +1848,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 {
                     m_StorageReader = l_objReader;
                     (l_objReader as PrinoVex.Storage.StorageReader).GetFolderFiles(p_objFoldrId, p_OriginalFilePath);
+                    retValue = true;
                 }
             }
             catch (Exception expx)
@@ -1904,7 +1912,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 l_objStorageReaderManager = new StorageReaderManager.StorageReaderManager();
                 IStorageReader l_objStorageReader = l_objStorageReaderManager.GetStorageReader(l_objStorageReaderParams);
                 l_objFSReaderScanParams = new FSReaderScanParams();
-                l_objStorageReader.Scan(l_objFSReaderScanParams);
+                l_blnssucess = l_objStorageReader.Scan(l_objFSReaderScanParams);
             }
             catch (System.Exception ex)
             {
