@@ -517,12 +517,15 @@ namespace TORTEZA.FileSystemUIComponent
         /// <param name="p_bSelNodeStatus"></param>
         internal void AddRow(ref DataTable filesTable, SysFile p_objFile, bool p_bSelNodeStatus, string p_strReaderID)
         {
-            long lSizeInMB = 0;
+            long lSizeInKB = 0;
             try
             {
                 DataRow NewRow = filesTable.NewRow();
 
-                NewRow[" "] = p_bSelNodeStatus;
+                if (!Common.AppSettings.IsViewerVHDX)
+                {
+                    NewRow[" "] = p_bSelNodeStatus;
+                }
 
                 SetIcon(ref NewRow, p_objFile.Name);
 
@@ -530,14 +533,14 @@ namespace TORTEZA.FileSystemUIComponent
                 NewRow["Created Date"] = p_objFile.Created;
                 NewRow["Modified Date"] = p_objFile.Modified;
                 NewRow["Last Accessed Date"] = p_objFile.LastAccess;
-                lSizeInMB = p_objFile.ActualSize / 1024 / 1024;
-                if (lSizeInMB == 0)
+                lSizeInKB = p_objFile.ActualSize / 1024;
+                if (lSizeInKB == 0)
                 {
                     NewRow["Size (KB)"] = 1;
                 }
                 else
                 {
-                    NewRow["Size (KB)"] = lSizeInMB;
+                    NewRow["Size (KB)"] = lSizeInKB;
                 }
                 NewRow["IsDeleted"] = p_objFile.Deleted;
                 NewRow["FileNodeNumber"] = p_objFile.FileID.FileNodeNumber;
@@ -576,7 +579,7 @@ namespace TORTEZA.FileSystemUIComponent
                 {
                     p_strExt = p_strExt.ToLower();
                 }
-                IconReader.GetFileIcon(p_strExt, IconReader.IconSize.Small, false);
+                IconReader.GetFileIcon(p_strExt, IconReader.IconSize.Small, false).Dispose();
                 switch (p_strExt)
                 {
                     case ".accdb":
@@ -695,7 +698,7 @@ namespace TORTEZA.FileSystemUIComponent
         /// <param name="p_bSelNodeStatus"></param>
         internal void AddRow(ref DataTable filesTable, SysFile p_objFile, bool p_bSelNodeStatus)
         {
-            long lSizeInMB = 0;
+            long lSizeInKB = 0;
             try
             {
                 DataRow NewRow = filesTable.NewRow();
@@ -711,14 +714,14 @@ namespace TORTEZA.FileSystemUIComponent
                 NewRow["Created Date"] = p_objFile.Created;
                 NewRow["Modified Date"] = p_objFile.Modified;
                 NewRow["Last Accessed Date"] = p_objFile.LastAccess;
-                lSizeInMB = p_objFile.ActualSize / 1024 / 1024;
-                if (lSizeInMB == 0)
+                lSizeInKB = p_objFile.ActualSize / 1024;
+                if (lSizeInKB == 0)
                 {
                     NewRow["Size (KB)"] = 1;
                 }
                 else
                 {
-                    NewRow["Size (KB)"] = lSizeInMB;
+                    NewRow["Size (KB)"] = lSizeInKB;
                 }
                 NewRow["IsDeleted"] = p_objFile.Deleted;
                 NewRow["FileNodeNumber"] = p_objFile.FileID.FileNodeNumber;
@@ -823,11 +826,11 @@ namespace TORTEZA.FileSystemUIComponent
             string timeString = "";
             if (currentDateTime.Hour == 0)
             {
-                timeString = timeString + "12:" + currentDateTime.Minute + "a.m.";
+                timeString = timeString + "12:" + currentDateTime.Minute.ToString("00") + " a.m.";
             }
             else if (currentDateTime.Hour > 0 && currentDateTime.Hour < 12)
             {
-                timeString = timeString + currentDateTime.Hour + ":" + currentDateTime.Minute + " a.m.";
+                timeString = timeString + currentDateTime.Hour + ":" + currentDateTime.Minute.ToString("00") + " a.m.";
             }
             else if (currentDateTime.Hour >= 12)
             {
@@ -836,7 +839,7 @@ namespace TORTEZA.FileSystemUIComponent
                 {
                     hour = 12;
                 }
-                timeString = timeString + hour + ":" + currentDateTime.Minute + " p.m.";
+                timeString = timeString + hour + ":" + currentDateTime.Minute.ToString("00") + " p.m.";
             }
             return timeString;
 
@@ -856,7 +859,7 @@ namespace TORTEZA.FileSystemUIComponent
                 int iVisibleRow = dataGridView.PrimaryGrid.LastOnScreenRowIndex - dataGridView.PrimaryGrid.FirstOnScreenRowIndex;
                 for (int i = 0; i <= (iVisibleRow); i++)
                 {
-                    GridRow oGridRow = (GridRow)dataGridView.PrimaryGrid.GetRowFromIndex(i);
+                    GridRow oGridRow = (GridRow)dataGridView.PrimaryGrid.GetRowFromIndex(dataGridView.PrimaryGrid.FirstOnScreenRowIndex + i);
                     long FileNodeNumber = (Int64)oGridRow["FileNodeNumber"].Value;
                     string ReaderID = (string)oGridRow["ReaderID"].Value;
                     long ParentFolderNodeNumber = (Int64)oGridRow["ParentFolderNodeNumber"].Value;
@@ -1875,7 +1878,7 @@ namespace TORTEZA.FileSystemUIComponent
                         }
                         else
                         {
-                            oNodeToReturn = oNode.Nodes;
+                            continue;
                         }
 
                     }

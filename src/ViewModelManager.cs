@@ -305,7 +305,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             FileStream objFileStream = null;
             byte[] byteData = null;
             int intActSizeWritten = 0;
-            int intSizeWritten = 0;
+            long intSizeWritten = 0;
             FileID[] arrFileID = null;
             SysFile[] arrFiles = null;
             SysFile objFileToExport = null;
@@ -372,7 +372,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                         }
                         catch
                         {
-                            break;
+                            // A failed read ends the save: the cut-short file is removed and the
+                            // error goes to the failure handling below.
+                            objFileStream.Close();
+                            File.Delete(strFilePath);
+                            throw;
                         }
 
                     }
@@ -404,6 +408,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception e)
             {
+                strFilePath = null;
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
@@ -423,7 +428,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             FileStream objFileStream = null;
             byte[] byteData = null;
             int intActSizeWritten = 0;
-            int intSizeWritten = 0;
+            long intSizeWritten = 0;
             FileID[] arrFileID = null;
             SysFile[] arrFiles = null;
             SysFile objFileToExport = null;
@@ -489,7 +494,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                         }
                         catch
                         {
-                            break;
+                            // A failed read ends the save: the cut-short file is removed and the
+                            // error goes to the failure handling below.
+                            objFileStream.Close();
+                            File.Delete(strFilePath);
+                            throw;
                         }
 
                     }
@@ -521,6 +530,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception e)
             {
+                strFilePath = null;
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
@@ -1353,6 +1363,8 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception exp)
             {
+                if (objFileStream != null)
+                    objFileStream.Close();
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     // The failure CSV is created lazily on the first error, in the folder the
@@ -1520,6 +1532,8 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception exp)
             {
+                if (objFileStream != null)
+                    objFileStream.Close();
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
@@ -1671,6 +1685,8 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             }
             catch (Exception exp)
             {
+                if (objFileStream != null)
+                    objFileStream.Close();
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
@@ -1809,6 +1825,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                     // reader that is actually exporting.
                     m_StorageReader = m_objStorageReader;
                     m_objStorageReader.GetFolderFiles(p_objFoldrId);
+                    retValue = true;
                 }
             }
             catch (Exception expx)
@@ -1831,6 +1848,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 {
                     m_StorageReader = l_objReader;
                     (l_objReader as PrinoVex.Storage.StorageReader).GetFolderFiles(p_objFoldrId, p_OriginalFilePath);
+                    retValue = true;
                 }
             }
             catch (Exception expx)
@@ -1894,7 +1912,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 l_objStorageReaderManager = new StorageReaderManager.StorageReaderManager();
                 IStorageReader l_objStorageReader = l_objStorageReaderManager.GetStorageReader(l_objStorageReaderParams);
                 l_objFSReaderScanParams = new FSReaderScanParams();
-                l_objStorageReader.Scan(l_objFSReaderScanParams);
+                l_blnssucess = l_objStorageReader.Scan(l_objFSReaderScanParams);
             }
             catch (System.Exception ex)
             {
