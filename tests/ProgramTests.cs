@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -23,7 +24,7 @@ namespace TORTEZA.FileSystemUIComponent.Tests
     /// </summary>
     public class ProgramTests : IDisposable
     {
-        private readonly FileSystemUIComponent m_objForm;
+        private FileSystemUIComponent m_objForm;
 
         public ProgramTests()
         {
@@ -184,6 +185,57 @@ namespace TORTEZA.FileSystemUIComponent.Tests
 
             // The root folder lists the files at the top of the partition.
             Assert.Contains("readme.txt", ClickFolder(Node(l_objRoot, "Root")).Rows.Cast<DataRow>().Select(r => (string)r["Name"]));
+        }
+
+        /// <summary>
+        /// Sets a setting as the program reads it from then on: in the configuration Mono read at start and
+        /// keeps (it reads the file no more).
+        /// </summary>
+        private static void SetSetting(string p_strKey, string p_strValue)
+        {
+            object l_objSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Configuration l_objConfig = (Configuration)l_objSystem.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(l_objSystem);
+            l_objConfig.AppSettings.Settings[p_strKey].Value = p_strValue;
+        }
+
+        [Fact]
+        public void CheckingTheListedRowsOneByOneChecksTheHeaderBoxAndUncheckingOneUnchecksIt()
+        {
+            // The grid has check boxes outside viewer mode: a window started so, the folder listed unchecked.
+            SetSetting("IsViewerVHDX", "false");
+            try
+            {
+                m_objForm.Dispose();
+                m_objForm = Start();
+                TreeNode l_objRoot = Scan(false);
+                l_objRoot.ExpandAll();
+                DataTable l_dtFiles = ClickFolder(Node(l_objRoot, "Root\\Documents"));
+                DataGridView l_objGrid = (DataGridView)typeof(AllPreview).GetField("DataGridView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_objForm.m_objExploreUsrCntrl);
+                CheckBox l_objHeader = (CheckBox)typeof(AllPreview).GetField("m_objChkBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m_objForm.m_objExploreUsrCntrl);
+                using (System.Windows.Forms.Timer l_objClose = new System.Windows.Forms.Timer { Interval = 100 })
+                {
+                    // A click on a row also previews its file: the preview is closed.
+                    l_objClose.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
+                    l_objClose.Start();
+                    Action<int> l_objClickBox = i => typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(l_objGrid, new object[] { new DataGridViewCellEventArgs(l_objGrid.Columns[" "].Index, i) });
+                    for (int i = 0; i < l_dtFiles.Rows.Count; i++)
+                        l_objClickBox(i);
+                    Assert.All(l_dtFiles.Rows.Cast<DataRow>(), r => Assert.Equal(true, r[" "]));
+                    Assert.True(l_objHeader.Checked);
+                    l_objClickBox(1);
+                    Assert.False(l_objHeader.Checked);
+
+                    // The header box checks every row; a row unchecked then unchecks the header box.
+                    l_objHeader.Checked = true;
+                    Assert.All(l_dtFiles.Rows.Cast<DataRow>(), r => Assert.Equal(true, r[" "]));
+                    l_objClickBox(2);
+                    Assert.False(l_objHeader.Checked);
+                }
+            }
+            finally
+            {
+                SetSetting("IsViewerVHDX", "true");
+            }
         }
 
         [Fact]

@@ -212,19 +212,11 @@ namespace TORTEZA.FileSystemUIComponent.View
                 if (e.ColumnIndex == 0)
                 {
                     UnregisterChkBxEvent();
-                    if (!((bool)DataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Value))
-                    {
-                        m_iUncheckCount++;
-                    }
-                    else
-                    {
-                        m_iUncheckCount--;
-                    }
+                    // The count is that of the unchecked rows, taken afresh on each click on a
+                    // checkbox cell (after the grid has flipped it): none unchecked lets the
+                    // header box follow the clicked cell, one or more forces it off.
+                    m_iUncheckCount = DataGridView.m_dtCacheSource.Select("[ ] = false").Length;
 
-                    // The count starts at zero after each data binding and moves by one per click
-                    // on a checkbox cell: a click on an unchecked cell adds one, a click on a
-                    // checked cell takes one away. For example, two clicks on unchecked cells and
-                    // one on a checked cell leave it at 1, which forces the header box off.
                     if (m_iUncheckCount == 0)
                     {
                         // With no unchecked rows counted, the header box mirrors the clicked
@@ -422,14 +414,9 @@ namespace TORTEZA.FileSystemUIComponent.View
                     // would write its state into every row through SetCheckedStatus and raise
                     // eSetNodeState twice.
                     UnregisterChkBxEvent();
-                    if (!((bool)DataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Value))
-                    {
-                        m_iUncheckCount++;
-                    }
-                    else
-                    {
-                        m_iUncheckCount--;
-                    }
+                    // The grid has flipped the clicked cell already; the rows are counted afresh,
+                    // since the header box and the tree set every row at once.
+                    m_iUncheckCount = DataGridView.m_dtCacheSource.Select("[ ] = false").Length;
 
                     if (m_iUncheckCount == 0)
                     {
