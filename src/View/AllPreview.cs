@@ -32,6 +32,7 @@ namespace TORTEZA.FileSystemUIComponent.View
 
         MailFileDataView m_objFileDataView = null;
         internal DataTable m_filesData = null;
+        ContextMenuStrip m_objGridMenu = null;
 
         public AllPreview()
         {
@@ -339,11 +340,10 @@ namespace TORTEZA.FileSystemUIComponent.View
             bool blRunning = false;
             try
             {
-                // GetProcessesByName matches on the process name, and the check passes only when
-                // more than one such process is found; any failure of the lookup counts as not
-                // running.
-                Process[] processes = Process.GetProcessesByName("MBOXViewer.exe");
-                if (processes.Length > 1)
+                // GetProcessesByName matches on the process name, which has no extension, and one
+                // such process is enough; any failure of the lookup counts as not running.
+                Process[] processes = Process.GetProcessesByName("MBOXViewer");
+                if (processes.Length > 0)
                 {
                     blRunning = true;
                 }
@@ -371,7 +371,12 @@ namespace TORTEZA.FileSystemUIComponent.View
         {
             if (e.Button == MouseButtons.Right)
             {
-                ContextMenuStrip cms = new ContextMenuStrip();
+                // The menu of the previous right click is replaced, so it is disposed.
+                if (m_objGridMenu != null)
+                {
+                    m_objGridMenu.Dispose();
+                }
+                ContextMenuStrip cms = m_objGridMenu = new ContextMenuStrip();
                 ToolStripMenuItem tsmi = new ToolStripMenuItem("Save");
                 tsmi.Image = TORTEZA.FileSystemUIComponent.Properties.Resources.extract_16;
                 tsmi.Click += new EventHandler(f_ToolStrpMnuItm_Click);
