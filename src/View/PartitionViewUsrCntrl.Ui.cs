@@ -198,9 +198,9 @@ namespace TORTEZA.FileSystemUIComponent.View
                         else if (!string.IsNullOrEmpty(info.PartitionLabel))
                         {
                             // This branch runs only when PartitionLetter is empty, so the text
-                            // ends in "()". getSinglePartition then cannot match any partition for
-                            // this item.
-                            item = new ListViewItem("Partition  (" + info.PartitionLetter + ")", 2, lsvg);
+                            // is the label alone. getSinglePartition matches by letter, so it
+                            // cannot match any partition for this item.
+                            item = new ListViewItem(info.PartitionLabel, 2, lsvg);
                             item.ToolTipText = "Right-click a partition to scan";
                         }
                         else
@@ -592,8 +592,9 @@ namespace TORTEZA.FileSystemUIComponent.View
         }
 
         /// <summary>
-        /// Disposing a button also removes it from driveLstView.Controls. The lists themselves are
-        /// cleared by the rebuild methods that follow.
+        /// Disposing a button also removes it from driveLstView.Controls, but does not free the
+        /// bold font each button was given, so that font is disposed after it. The lists themselves
+        /// are cleared by the rebuild methods that follow.
         /// </summary>
         private void releaseButtonList()
         {
@@ -601,11 +602,15 @@ namespace TORTEZA.FileSystemUIComponent.View
             {
                 for (int i = 0; i < m_listButton.Count; i++)
                 {
+                    Font f_Font = m_listButton[i].Font;
                     m_listButton[i].Dispose();
+                    f_Font.Dispose();
                 }
                 for (int i = 0; i < m_FormateddScanButtonList.Count; i++)
                 {
+                    Font f_Font = m_FormateddScanButtonList[i].Font;
                     m_FormateddScanButtonList[i].Dispose();
+                    f_Font.Dispose();
                 }
             }
             catch (Exception ex)
@@ -683,10 +688,21 @@ namespace TORTEZA.FileSystemUIComponent.View
                 {
                     // A new menu holding one Scan entry is created on each right click and
                     // attached to the list. Mouse movement or the next click clears its items.
+                    // The menu it replaces is disposed, once closed if it is still shown (Mono
+                    // shows it before this handler runs).
                     ContextMenuStrip f_ObjContextMenu = new ContextMenuStrip();
                     ToolStripMenuItem f_ObjToolStrip = new ToolStripMenuItem("Scan");
                     f_ObjToolStrip.Image = TORTEZA.FileSystemUIComponent.Properties.Resources.scan;
                     f_ObjToolStrip.Click += new EventHandler(f_ObjToolStrip_Click);
+                    ContextMenuStrip f_ObjOldMenu = driveLstView.ContextMenuStrip;
+                    if (f_ObjOldMenu != null && f_ObjOldMenu.Visible)
+                    {
+                        f_ObjOldMenu.Closed += delegate { f_ObjOldMenu.Dispose(); };
+                    }
+                    else if (f_ObjOldMenu != null)
+                    {
+                        f_ObjOldMenu.Dispose();
+                    }
                     this.driveLstView.ContextMenuStrip = f_ObjContextMenu;
                     driveLstView.ContextMenuStrip.Items.Add(f_ObjToolStrip);
                 }
