@@ -32,6 +32,7 @@ namespace TORTEZA.FileSystemUIComponent.View
 
         MailFileDataView m_objFileDataView = null;
         internal DataTable m_filesData = null;
+        ContextMenuStrip m_objGridMenu = null;
 
         public AllPreview()
         {
@@ -212,19 +213,11 @@ namespace TORTEZA.FileSystemUIComponent.View
                 if (e.ColumnIndex == 0)
                 {
                     UnregisterChkBxEvent();
-                    if (!((bool)DataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Value))
-                    {
-                        m_iUncheckCount++;
-                    }
-                    else
-                    {
-                        m_iUncheckCount--;
-                    }
+                    // The count is that of the unchecked rows, taken afresh on each click on a
+                    // checkbox cell (after the grid has flipped it): none unchecked lets the
+                    // header box follow the clicked cell, one or more forces it off.
+                    m_iUncheckCount = DataGridView.m_dtCacheSource.Select("[ ] = false").Length;
 
-                    // The count starts at zero after each data binding and moves by one per click
-                    // on a checkbox cell: a click on an unchecked cell adds one, a click on a
-                    // checked cell takes one away. For example, two clicks on unchecked cells and
-                    // one on a checked cell leave it at 1, which forces the header box off.
                     if (m_iUncheckCount == 0)
                     {
                         // With no unchecked rows counted, the header box mirrors the clicked
@@ -347,11 +340,10 @@ namespace TORTEZA.FileSystemUIComponent.View
             bool blRunning = false;
             try
             {
-                // GetProcessesByName matches on the process name, and the check passes only when
-                // more than one such process is found; any failure of the lookup counts as not
-                // running.
-                Process[] processes = Process.GetProcessesByName("MBOXViewer.exe");
-                if (processes.Length > 1)
+                // GetProcessesByName matches on the process name, which has no extension, and one
+                // such process is enough; any failure of the lookup counts as not running.
+                Process[] processes = Process.GetProcessesByName("MBOXViewer");
+                if (processes.Length > 0)
                 {
                     blRunning = true;
                 }
@@ -379,7 +371,12 @@ namespace TORTEZA.FileSystemUIComponent.View
         {
             if (e.Button == MouseButtons.Right)
             {
-                ContextMenuStrip cms = new ContextMenuStrip();
+                // The menu of the previous right click is replaced, so it is disposed.
+                if (m_objGridMenu != null)
+                {
+                    m_objGridMenu.Dispose();
+                }
+                ContextMenuStrip cms = m_objGridMenu = new ContextMenuStrip();
                 ToolStripMenuItem tsmi = new ToolStripMenuItem("Save");
                 tsmi.Image = TORTEZA.FileSystemUIComponent.Properties.Resources.extract_16;
                 tsmi.Click += new EventHandler(f_ToolStrpMnuItm_Click);
@@ -422,14 +419,9 @@ namespace TORTEZA.FileSystemUIComponent.View
                     // would write its state into every row through SetCheckedStatus and raise
                     // eSetNodeState twice.
                     UnregisterChkBxEvent();
-                    if (!((bool)DataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Value))
-                    {
-                        m_iUncheckCount++;
-                    }
-                    else
-                    {
-                        m_iUncheckCount--;
-                    }
+                    // The grid has flipped the clicked cell already; the rows are counted afresh,
+                    // since the header box and the tree set every row at once.
+                    m_iUncheckCount = DataGridView.m_dtCacheSource.Select("[ ] = false").Length;
 
                     if (m_iUncheckCount == 0)
                     {
