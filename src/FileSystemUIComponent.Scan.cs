@@ -537,9 +537,9 @@ namespace TORTEZA.FileSystemUIComponent
             {  
                 // For a path ending in a separator the last entry is empty, so strFolderName can
                 // be empty; addNodeToTreeView finds the name again without empty entries.
-                string[] sepSTRING = p_VMFolderPath.Split("\\".ToCharArray());
+                string[] arrPathParts = p_VMFolderPath.Split("\\".ToCharArray());
 
-                string strFolderName = sepSTRING[sepSTRING.Length - 1];
+                string strFolderName = arrPathParts[arrPathParts.Length - 1];
 
                 addNodeToTreeView(p_ReaderId, p_VMFolderPath, strFolderName, sysTreeViewExplore);
                 addNodeToTreeView(p_ReaderId, p_VMFolderPath, strFolderName, sysTreeViewSearch);
@@ -577,10 +577,10 @@ namespace TORTEZA.FileSystemUIComponent
                 // last non-empty path segment.
                 if (string.IsNullOrEmpty(strNewFolderName))
                 {
-                    string[] strSeparator = p_VMFolderPath.Split("\\".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    string[] arrPathParts = p_VMFolderPath.Split("\\".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     // A path made only of separators gives an empty array, and indexing at -1
                     // throws; the exception is caught and logged, and no node is added.
-                    strNewFolderName = strSeparator[strSeparator.Length - 1].Replace("\\", "");
+                    strNewFolderName = arrPathParts[arrPathParts.Length - 1].Replace("\\", "");
                 }
 
                 TreeNode objNodeMachine = setMachineNodeProps(p_ReaderId, p_VMFolderPath, strNewFolderName);
