@@ -856,9 +856,9 @@ namespace TORTEZA.FileSystemUIComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void AddFolderToTreeView(SysFolder p_objFolder)
         {
-            TreeNode[] arr = null;
-            TreeNode tn = null;
-            TreeNode clonedNode = null;
+            TreeNode[] arrParentNodes = null;
+            TreeNode objParentNode = null;
+            TreeNode objFolderNode = null;
             TagProperies tagInfo = null;
             TreeNode treenodeclone = null;
 
@@ -873,25 +873,25 @@ namespace TORTEZA.FileSystemUIComponent
                         return;
                     }
 
-                    clonedNode = new TreeNode(p_objFolder.Name);
-                    clonedNode.Name = p_objFolder.FolderID.FolderNodeNumber.ToString();
+                    objFolderNode = new TreeNode(p_objFolder.Name);
+                    objFolderNode.Name = p_objFolder.FolderID.FolderNodeNumber.ToString();
 
                     tagInfo = new TagProperies();
 
                     tagInfo.objTag = p_objFolder;
-                    clonedNode.Tag = tagInfo;
+                    objFolderNode.Tag = tagInfo;
 
-                    clonedNode.ImageKey = Common.IconKeys.FolderIcon;
+                    objFolderNode.ImageKey = Common.IconKeys.FolderIcon;
 
                     // A separate clone is needed because one TreeNode cannot sit in two trees; the
                     // clone is made before either add, so neither copy is already attached to a
                     // tree.
-                    treenodeclone = (TreeNode)clonedNode.Clone();
+                    treenodeclone = (TreeNode)objFolderNode.Clone();
 
-                    // Both calls share arr and tn by reference, so the second call starts with
-                    // whatever values the first one left in them.
-                    AddNode(p_objFolder, ref arr, ref tn, clonedNode, ref m_objRootNodeExplorer, ref sysTreeViewExplore);
-                    AddNode(p_objFolder, ref arr, ref tn, treenodeclone, ref m_objRootNodesearch, ref sysTreeViewSearch);
+                    // Both calls share arrParentNodes and objParentNode by reference, so the second
+                    // call starts with whatever values the first one left in them.
+                    AddNode(p_objFolder, ref arrParentNodes, ref objParentNode, objFolderNode, ref m_objRootNodeExplorer, ref sysTreeViewExplore);
+                    AddNode(p_objFolder, ref arrParentNodes, ref objParentNode, treenodeclone, ref m_objRootNodesearch, ref sysTreeViewSearch);
                 }
             }
             catch (Exception objExp)
