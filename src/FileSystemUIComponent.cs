@@ -694,32 +694,31 @@ namespace TORTEZA.FileSystemUIComponent
         private void OutlookStyleUI_Load(object sender, EventArgs e)
         {
             string strProjDir = null;
-            string strFilter = string.Empty;
+            string strVersion = string.Empty;
             string strVerSuffix = "(Full Version)";
             string strDemoVerSuffix = "(Demo Version)";
             
 
             // The title is built from Company, Product, the configured Version and a demo or full
             // suffix, e.g. "Company Product v1.0 (Demo Version)".
-            strFilter = Settings.GetSettingValue("Version");
+            strVersion = Settings.GetSettingValue("Version");
 
             if (Common.IsDemoVersion)
             {
-                strFilter = strFilter + " " + strDemoVerSuffix;
+                strVersion = strVersion + " " + strDemoVerSuffix;
             }
             else
             {
-                strFilter = strFilter + " " + strVerSuffix;
+                strVersion = strVersion + " " + strVerSuffix;
             }
 
             try
             {
                 sysTableLayoutPanel_Top.Refresh();
-                string strSysprConPath = Classes.Settings.GetSettingValue("Company");
-                string strSysprConPath1 = strSysprConPath + " " + Classes.Settings.GetSettingValue("Product") + " " + strFilter;
+                string strTitle = Classes.Settings.GetSettingValue("Company") + " " + Classes.Settings.GetSettingValue("Product") + " " + strVersion;
                 
                 this.Move += new EventHandler(FileSystemUIComponent_Move);
-                this.Text = strSysprConPath1;
+                this.Text = strTitle;
                 new Common();
                 // Labels are read from resources only after Common is constructed, and before the
                 // partition view is built, so newly created controls get translated captions.
