@@ -574,8 +574,6 @@ namespace TORTEZA.FileSystemUIComponent
         /// </summary>
         bool DoAvoidFliker()
         {
-            bool retValue = true;
-
             this.DoubleBuffered = true;
             this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
             this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
@@ -583,7 +581,7 @@ namespace TORTEZA.FileSystemUIComponent
             this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
             this.SetStyle(ControlStyles.ResizeRedraw, true);
 
-            return retValue;
+            return true;
         }
 
 
