@@ -504,7 +504,7 @@ namespace TORTEZA.FileSystemUIComponent
                 sysTreeViewExplore.ImageList.ImageSize = sizeImageListImage;
 
                 sysTreeViewSearch.ImageList = new ImageList();
-                sysTreeViewSearch.ImageList.ImageSize = sizeImageListImage; ;
+                sysTreeViewSearch.ImageList.ImageSize = sizeImageListImage;
 
                 foreach (String strItemKey in imgLstNodes.Images.Keys)
                 {
