@@ -504,7 +504,7 @@ namespace TORTEZA.FileSystemUIComponent
                 sysTreeViewExplore.ImageList.ImageSize = sizeImageListImage;
 
                 sysTreeViewSearch.ImageList = new ImageList();
-                sysTreeViewSearch.ImageList.ImageSize = sizeImageListImage; ;
+                sysTreeViewSearch.ImageList.ImageSize = sizeImageListImage;
 
                 foreach (String strItemKey in imgLstNodes.Images.Keys)
                 {
@@ -537,9 +537,9 @@ namespace TORTEZA.FileSystemUIComponent
             {  
                 // For a path ending in a separator the last entry is empty, so strFolderName can
                 // be empty; addNodeToTreeView finds the name again without empty entries.
-                string[] sepSTRING = p_VMFolderPath.Split("\\".ToCharArray());
+                string[] arrPathParts = p_VMFolderPath.Split("\\".ToCharArray());
 
-                string strFolderName = sepSTRING[sepSTRING.Length - 1];
+                string strFolderName = arrPathParts[arrPathParts.Length - 1];
 
                 addNodeToTreeView(p_ReaderId, p_VMFolderPath, strFolderName, sysTreeViewExplore);
                 addNodeToTreeView(p_ReaderId, p_VMFolderPath, strFolderName, sysTreeViewSearch);
@@ -577,10 +577,10 @@ namespace TORTEZA.FileSystemUIComponent
                 // last non-empty path segment.
                 if (string.IsNullOrEmpty(strNewFolderName))
                 {
-                    string[] strSeparator = p_VMFolderPath.Split("\\".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    string[] arrPathParts = p_VMFolderPath.Split("\\".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     // A path made only of separators gives an empty array, and indexing at -1
                     // throws; the exception is caught and logged, and no node is added.
-                    strNewFolderName = strSeparator[strSeparator.Length - 1].Replace("\\", "");
+                    strNewFolderName = arrPathParts[arrPathParts.Length - 1].Replace("\\", "");
                 }
 
                 TreeNode objNodeMachine = setMachineNodeProps(p_ReaderId, p_VMFolderPath, strNewFolderName);
@@ -856,9 +856,9 @@ namespace TORTEZA.FileSystemUIComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void AddFolderToTreeView(SysFolder p_objFolder)
         {
-            TreeNode[] arr = null;
-            TreeNode tn = null;
-            TreeNode clonedNode = null;
+            TreeNode[] arrParentNodes = null;
+            TreeNode objParentNode = null;
+            TreeNode objFolderNode = null;
             TagProperies tagInfo = null;
             TreeNode treenodeclone = null;
 
@@ -873,25 +873,25 @@ namespace TORTEZA.FileSystemUIComponent
                         return;
                     }
 
-                    clonedNode = new TreeNode(p_objFolder.Name);
-                    clonedNode.Name = p_objFolder.FolderID.FolderNodeNumber.ToString();
+                    objFolderNode = new TreeNode(p_objFolder.Name);
+                    objFolderNode.Name = p_objFolder.FolderID.FolderNodeNumber.ToString();
 
                     tagInfo = new TagProperies();
 
                     tagInfo.objTag = p_objFolder;
-                    clonedNode.Tag = tagInfo;
+                    objFolderNode.Tag = tagInfo;
 
-                    clonedNode.ImageKey = Common.IconKeys.FolderIcon;
+                    objFolderNode.ImageKey = Common.IconKeys.FolderIcon;
 
                     // A separate clone is needed because one TreeNode cannot sit in two trees; the
                     // clone is made before either add, so neither copy is already attached to a
                     // tree.
-                    treenodeclone = (TreeNode)clonedNode.Clone();
+                    treenodeclone = (TreeNode)objFolderNode.Clone();
 
-                    // Both calls share arr and tn by reference, so the second call starts with
-                    // whatever values the first one left in them.
-                    AddNode(p_objFolder, ref arr, ref tn, clonedNode, ref m_objRootNodeExplorer, ref sysTreeViewExplore);
-                    AddNode(p_objFolder, ref arr, ref tn, treenodeclone, ref m_objRootNodesearch, ref sysTreeViewSearch);
+                    // Both calls share arrParentNodes and objParentNode by reference, so the second
+                    // call starts with whatever values the first one left in them.
+                    AddNode(p_objFolder, ref arrParentNodes, ref objParentNode, objFolderNode, ref m_objRootNodeExplorer, ref sysTreeViewExplore);
+                    AddNode(p_objFolder, ref arrParentNodes, ref objParentNode, treenodeclone, ref m_objRootNodesearch, ref sysTreeViewSearch);
                 }
             }
             catch (Exception objExp)
