@@ -239,7 +239,7 @@ namespace TORTEZA.FileSystemUIComponent
             AddPartitions(p_objPartitions, ref this.sysTreeViewSearch);
         }
         /// <summary>
-        /// Adding single partitions to treeviews. (Case 1149)
+        /// Adding single partitions to treeviews.
         /// </summary>
         /// <param name="p_objPartitions"></param>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -820,8 +820,8 @@ namespace TORTEZA.FileSystemUIComponent
                     Common.ExportParams objExportParam = new Common.ExportParams();
                     objExportParam.strDestPath = pDestPath;
                     objExportParam.arrListFileIds = p_objFileIdLst;
-                    // A null folder list means all nodes in the partition are taken into account,
-                    // according to the existing comment; only the file IDs narrow the selection.
+                    // A null folder list means all nodes in the partition are taken into account;
+                    // only the file IDs narrow the selection.
                     objExportParam.arrListFoldrIds = null; //All Nodes in the partition are take into consideration
 
                     if (m_objExportWorker == null)
