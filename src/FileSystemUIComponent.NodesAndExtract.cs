@@ -641,13 +641,13 @@ namespace TORTEZA.FileSystemUIComponent
                     {
                         if (objResult == DialogResult.OK)
                         {
-                            System.Diagnostics.ProcessStartInfo startInfo1;
+                            System.Diagnostics.ProcessStartInfo startInfoReport;
                             Process FileViewer;
-                            startInfo1 = new ProcessStartInfo();
-                            startInfo1.FileName = strFilePath;
-                            startInfo1.UseShellExecute = true; //For the microsoft patch to make it non dependent on microsft dlls
-                            startInfo1.Verb = "open";
-                            FileViewer = System.Diagnostics.Process.Start(startInfo1);
+                            startInfoReport = new ProcessStartInfo();
+                            startInfoReport.FileName = strFilePath;
+                            startInfoReport.UseShellExecute = true; //For the microsoft patch to make it non dependent on microsft dlls
+                            startInfoReport.Verb = "open";
+                            FileViewer = System.Diagnostics.Process.Start(startInfoReport);
                         }
                     }
                 }
@@ -699,10 +699,10 @@ namespace TORTEZA.FileSystemUIComponent
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void checkForFreeSpaceOnDrive(string p_strPath, long p_FileSizeOnDisk)
         {
-            bool status = false;
+            bool blLowOnSpace = false;
             try
             {
-                // The loop repeats while status is true, so the alert keeps coming back until the
+                // The loop repeats while blLowOnSpace is true, so the alert keeps coming back until the
                 // drive has enough room or the user answers No; if the drive already has room, the
                 // body runs once and returns without an alert.
                 do
@@ -713,7 +713,7 @@ namespace TORTEZA.FileSystemUIComponent
                     // free before the loop lets the export go on.
                     if (drive.TotalFreeSpace < (p_FileSizeOnDisk + 31457280))
                     {
-                        status = true;
+                        blLowOnSpace = true;
                         if (DialogResult.No == SysUtil.ShowAlert(Common.AppSettings.Company, Common.AppSettings.Product, "Please free up drive space and click YES to continue or NO to cancel export process.",
                                                                Choice.YESNO, IconType.Exclamation))
                         {
@@ -725,26 +725,26 @@ namespace TORTEZA.FileSystemUIComponent
                             m_objExportProgress.Close();
                             toolStripBtn_Extract.Enabled = true;
                             // Choosing No stops the extraction, closes the progress dialog and
-                            // clears status, so the loop ends after this pass.
+                            // clears blLowOnSpace, so the loop ends after this pass.
                             p_strPath = "";
 
                             //close the progress bar
-                            status = false;
+                            blLowOnSpace = false;
                         }
                         else
                         {
                             // After the user clicks Yes the drive is read again; only a free-space
-                            // total strictly greater than the required amount clears status,
+                            // total strictly greater than the required amount clears blLowOnSpace,
                             // otherwise the alert is shown again.
                             DriveInfo newDrive = new DriveInfo(p_strPath);
                             if (newDrive.TotalFreeSpace > (p_FileSizeOnDisk + 31457280))
                             {
-                                status = false;
+                                blLowOnSpace = false;
 
                             }
                         }
                     }
-                } while (status);
+                } while (blLowOnSpace);
             }
             catch (Exception)
             {
