@@ -37,9 +37,7 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 // This returns folders only for the explore panel. On other panels, or on error,
                 // it returns null.
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         // get the list of folders selected.
@@ -62,9 +60,7 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 // This returns null for an unknown panel or if the control is not yet created.
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         // get the list of items selected.
@@ -92,9 +88,7 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 // Paths are returned only on the explore panel; otherwise the result is null.
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         // get the list of items selected and its path.
@@ -165,9 +159,7 @@ namespace TORTEZA.FileSystemUIComponent
                 // is built; no grid is refreshed.
                 if (p_uiCnt > 0)
                 {
-                    string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-
-                    switch (strSelectedNavPanelName)
+                    switch (exNavigationBar.SelectedPanel.Name)
                     {
                         case "exNavigationPanelExplore":
                             m_objExploreUsrCntrl.UpdateDataGrid();
@@ -254,8 +246,7 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         //Extract button visibility
@@ -806,8 +797,7 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         // The grid is updated only when the checked node is the one shown, so
