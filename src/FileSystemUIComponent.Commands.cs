@@ -907,8 +907,7 @@ namespace TORTEZA.FileSystemUIComponent
                 else
                 {
                     SolidBrush blackTextBrush = new SolidBrush(e.Node.TreeView.ForeColor);
-                    string firstPart = e.Node.Text;
-                    e.Graphics.DrawString(firstPart, e.Node.TreeView.Font, blackTextBrush, e.Node.Bounds.X, e.Node.Bounds.Top);
+                    e.Graphics.DrawString(e.Node.Text, e.Node.TreeView.Font, blackTextBrush, e.Node.Bounds.X, e.Node.Bounds.Top);
                     blackTextBrush.Dispose();
                 }
             }
