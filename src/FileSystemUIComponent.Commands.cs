@@ -453,17 +453,17 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
-                string executablePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase), @"Previews");
+                string previewFolderPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase), @"Previews");
 
-                Uri path = new Uri(executablePath);
-                executablePath = path.LocalPath;
+                Uri path = new Uri(previewFolderPath);
+                previewFolderPath = path.LocalPath;
 
-                if (!Directory.Exists(executablePath))
+                if (!Directory.Exists(previewFolderPath))
                 {
-                    Directory.CreateDirectory(executablePath);
+                    Directory.CreateDirectory(previewFolderPath);
                 }
 
-                p_ExtractedFilePath = objFSUICompPresenter.ExtractFileForPreview(executablePath, p_FileName, p_objSysFileID, ReaderID, p_blIsPartial);
+                p_ExtractedFilePath = objFSUICompPresenter.ExtractFileForPreview(previewFolderPath, p_FileName, p_objSysFileID, ReaderID, p_blIsPartial);
             }
             catch (Exception exp)
             {
@@ -647,16 +647,16 @@ namespace TORTEZA.FileSystemUIComponent
                 // The command-line temp folder, the preview folder and the TempFolder beside the
                 // executable are cleared in turn. A failure in one is logged inside
                 // DeleteFolderItems and does not skip the others.
-                string m_strTemp = Common.TempFolderPathForCommandLineDMG;
-                DeleteFolderItems(m_strTemp);
+                string strTempFolder = Common.TempFolderPathForCommandLineDMG;
+                DeleteFolderItems(strTempFolder);
 
-                m_strTemp = Common.PreViewFolderPath;
-                DeleteFolderItems(m_strTemp);
+                strTempFolder = Common.PreViewFolderPath;
+                DeleteFolderItems(strTempFolder);
 
                 string location = Assembly.GetExecutingAssembly().Location;
                 location = location.Substring(0, location.LastIndexOf(Path.DirectorySeparatorChar));
-                m_strTemp = location + Path.DirectorySeparatorChar + @"TempFolder";
-                DeleteFolderItems(m_strTemp);
+                strTempFolder = location + Path.DirectorySeparatorChar + @"TempFolder";
+                DeleteFolderItems(strTempFolder);
 
             }
             catch (Exception ex)
@@ -874,10 +874,10 @@ namespace TORTEZA.FileSystemUIComponent
                 {
                     return;
                 }
-                NodeInfo m_objNdInfo = ((NodeInfo)e.Node.Tag);
+                NodeInfo objNdInfo = ((NodeInfo)e.Node.Tag);
                 // Tag must hold a NodeInfo. Any other tag ends up in the catch, and the node text
                 // is not drawn.
-                if (m_objNdInfo.Nodetype == NodeType.Drive && m_objNdInfo.IsCntUpdated)
+                if (objNdInfo.Nodetype == NodeType.Drive && objNdInfo.IsCntUpdated)
                 {
                     SolidBrush textBrush = new SolidBrush(e.Node.TreeView.ForeColor);
                     SolidBrush blueTextBrush = new SolidBrush(Color.Blue);
@@ -896,9 +896,9 @@ namespace TORTEZA.FileSystemUIComponent
 
                         e.Graphics.DrawString(firstPart, e.Node.TreeView.Font, textBrush, e.Node.Bounds.X, e.Node.Bounds.Top);
 
-                        using (Font boldFont = new Font(e.Node.TreeView.Font, FontStyle.Regular))
+                        using (Font regularFont = new Font(e.Node.TreeView.Font, FontStyle.Regular))
                         {
-                            e.Graphics.DrawString(secondPart, boldFont, blueTextBrush, e.Bounds.Left + firstPartWidth, e.Bounds.Top);
+                            e.Graphics.DrawString(secondPart, regularFont, blueTextBrush, e.Bounds.Left + firstPartWidth, e.Bounds.Top);
                         }
                     }
                     blueTextBrush.Dispose();                    
