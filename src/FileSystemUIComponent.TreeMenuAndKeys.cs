@@ -226,8 +226,8 @@ namespace TORTEZA.FileSystemUIComponent
                 TreeNode nodeAt = null;
                 if ((this.exNavigationBar != null) && (this.exNavigationBar.SelectedPanel != null))
                 {
-                    string str = this.exNavigationBar.SelectedPanel.Name;
-                    if (str == "exNavigationPanelExplore")
+                    string strSelectedNavPanelName = this.exNavigationBar.SelectedPanel.Name;
+                    if (strSelectedNavPanelName == "exNavigationPanelExplore")
                     {
                         // A stored coordinate of zero on either axis leaves the node null, so a
                         // click at the very top or left edge picks nothing.
@@ -236,7 +236,7 @@ namespace TORTEZA.FileSystemUIComponent
                             nodeAt = this.sysTreeViewExplore.GetNodeAt(this.m_intXAxis, this.m_intYAxis);
                         }
                     }
-                    else if (((str == "exNavigationPanelSearch") && (this.sysTreeViewSearch != null)) && ((this.m_intXAxis > 0) && (this.m_intYAxis > 0)))
+                    else if (((strSelectedNavPanelName == "exNavigationPanelSearch") && (this.sysTreeViewSearch != null)) && ((this.m_intXAxis > 0) && (this.m_intYAxis > 0)))
                     {
                         nodeAt = this.sysTreeViewSearch.GetNodeAt(this.m_intXAxis, this.m_intYAxis);
                     }
@@ -273,15 +273,15 @@ namespace TORTEZA.FileSystemUIComponent
                 TreeNode nodeAt = null;
                 if ((this.exNavigationBar != null) && (this.exNavigationBar.SelectedPanel != null))
                 {
-                    string str = this.exNavigationBar.SelectedPanel.Name;
-                    if (str == "exNavigationPanelExplore")
+                    string strSelectedNavPanelName = this.exNavigationBar.SelectedPanel.Name;
+                    if (strSelectedNavPanelName == "exNavigationPanelExplore")
                     {
                         if (((this.sysTreeViewExplore != null) && (this.m_intXAxis > 0)) && (this.m_intYAxis > 0))
                         {
                             nodeAt = this.sysTreeViewExplore.GetNodeAt(this.m_intXAxis, this.m_intYAxis);
                         }
                     }
-                    else if (((str == "exNavigationPanelSearch") && (this.sysTreeViewSearch != null)) && ((this.m_intXAxis > 0) && (this.m_intYAxis > 0)))
+                    else if (((strSelectedNavPanelName == "exNavigationPanelSearch") && (this.sysTreeViewSearch != null)) && ((this.m_intXAxis > 0) && (this.m_intYAxis > 0)))
                     {
                         nodeAt = this.sysTreeViewSearch.GetNodeAt(this.m_intXAxis, this.m_intYAxis);
                     }
@@ -303,10 +303,10 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 // Each root's tag must hold the reader ID string; the reader is closed before the
                 // nodes are cleared, since clearing loses the tags.
-                foreach (TreeNode objExpand in this.sysTreeViewExplore.Nodes)
+                foreach (TreeNode objRootNode in this.sysTreeViewExplore.Nodes)
                 {
-                    TagProperies test = (TagProperies)objExpand.Tag;
-                    objFSUICompPresenter.CloseFile((string)test.objTag);
+                    TagProperies objTagProp = (TagProperies)objRootNode.Tag;
+                    objFSUICompPresenter.CloseFile((string)objTagProp.objTag);
                 }
                 this.sysTreeViewExplore.Nodes.Clear();
                 this.sysTreeViewSearch.Nodes.Clear();
@@ -351,11 +351,11 @@ namespace TORTEZA.FileSystemUIComponent
             TreeNode objExploreNode = null;
             TreeNode objResultNode = null;
             TagProperies objTagPropsExplore = null;
-            TagProperies objTagPropssss = null;
+            TagProperies objTagPropsOther = null;
             if ((this.exNavigationBar != null) && (this.exNavigationBar.SelectedPanel != null))
             {
-                string str = this.exNavigationBar.SelectedPanel.Name;
-                if (str == "exNavigationPanelExplore")
+                string strSelectedNavPanelName = this.exNavigationBar.SelectedPanel.Name;
+                if (strSelectedNavPanelName == "exNavigationPanelExplore")
                 {
                     if (((this.sysTreeViewExplore != null) && (this.m_intXAxis > 0)) && (this.m_intYAxis > 0))
                     {
@@ -368,7 +368,7 @@ namespace TORTEZA.FileSystemUIComponent
                         objExploreNode = this.sysTreeViewExplore.Nodes[0];
                     }
                 }
-                else if (((str == "exNavigationPanelSearch") && (this.sysTreeViewSearch != null)) && ((this.m_intXAxis > 0) && (this.m_intYAxis > 0)))
+                else if (((strSelectedNavPanelName == "exNavigationPanelSearch") && (this.sysTreeViewSearch != null)) && ((this.m_intXAxis > 0) && (this.m_intYAxis > 0)))
                 {
                     objResultNode = this.sysTreeViewSearch.GetNodeAt(this.m_intXAxis, this.m_intYAxis);
                 }
@@ -383,12 +383,12 @@ namespace TORTEZA.FileSystemUIComponent
                         objExploreNode = objExploreNode.Parent;
                     }
                     objTagPropsExplore = (TagProperies)objExploreNode.Tag;
-                    foreach (TreeNode temp in this.sysTreeViewSearch.Nodes)
+                    foreach (TreeNode objRootNode in this.sysTreeViewSearch.Nodes)
                     {
-                        objTagPropssss = (TagProperies)temp.Tag;
-                        if (objTagPropsExplore.objTag.ToString().Equals(objTagPropssss.objTag.ToString()))
+                        objTagPropsOther = (TagProperies)objRootNode.Tag;
+                        if (objTagPropsExplore.objTag.ToString().Equals(objTagPropsOther.objTag.ToString()))
                         {
-                            objResultNode = temp;
+                            objResultNode = objRootNode;
                             break;
                         }
                     }
@@ -402,12 +402,12 @@ namespace TORTEZA.FileSystemUIComponent
                         objResultNode = objResultNode.Parent;
                     }
                     objTagPropsExplore = (TagProperies)objResultNode.Tag;
-                    foreach (TreeNode temp in this.sysTreeViewExplore.Nodes)
+                    foreach (TreeNode objRootNode in this.sysTreeViewExplore.Nodes)
                     {
-                        objTagPropssss = (TagProperies)temp.Tag;
-                        if (objTagPropsExplore.objTag.ToString().Equals(objTagPropssss.objTag.ToString()))
+                        objTagPropsOther = (TagProperies)objRootNode.Tag;
+                        if (objTagPropsExplore.objTag.ToString().Equals(objTagPropsOther.objTag.ToString()))
                         {
-                            objExploreNode = temp;
+                            objExploreNode = objRootNode;
                             break;
                         }
                     }
@@ -467,15 +467,15 @@ namespace TORTEZA.FileSystemUIComponent
             TreeNode objTreeChildandParentNode = null;
             if ((p_objTreeNode != null) && (p_objTreeView != null))
             {
-                foreach (TreeNode temp in p_objTreeNode.Nodes)
+                foreach (TreeNode objChildNode in p_objTreeNode.Nodes)
                 {
-                    if ((temp != null) && (temp.Nodes.Count == 0))
+                    if ((objChildNode != null) && (objChildNode.Nodes.Count == 0))
                     {
-                        p_objTreeView.Nodes.Remove(temp);
+                        p_objTreeView.Nodes.Remove(objChildNode);
                     }
                     else
                     {
-                        objTreeChildandParentNode = temp;
+                        objTreeChildandParentNode = objChildNode;
                         RemoveChildNodes(ref p_objTreeView, ref objTreeChildandParentNode);
                     }
                 }
