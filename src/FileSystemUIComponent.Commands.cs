@@ -37,9 +37,7 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 // This returns folders only for the explore panel. On other panels, or on error,
                 // it returns null.
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         // get the list of folders selected.
@@ -62,9 +60,7 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 // This returns null for an unknown panel or if the control is not yet created.
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         // get the list of items selected.
@@ -92,9 +88,7 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 // Paths are returned only on the explore panel; otherwise the result is null.
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         // get the list of items selected and its path.
@@ -165,9 +159,7 @@ namespace TORTEZA.FileSystemUIComponent
                 // is built; no grid is refreshed.
                 if (p_uiCnt > 0)
                 {
-                    string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-
-                    switch (strSelectedNavPanelName)
+                    switch (exNavigationBar.SelectedPanel.Name)
                     {
                         case "exNavigationPanelExplore":
                             m_objExploreUsrCntrl.UpdateDataGrid();
@@ -254,8 +246,7 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         //Extract button visibility
@@ -462,17 +453,17 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
-                string executablePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase), @"Previews");
+                string previewFolderPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase), @"Previews");
 
-                Uri path = new Uri(executablePath);
-                executablePath = path.LocalPath;
+                Uri path = new Uri(previewFolderPath);
+                previewFolderPath = path.LocalPath;
 
-                if (!Directory.Exists(executablePath))
+                if (!Directory.Exists(previewFolderPath))
                 {
-                    Directory.CreateDirectory(executablePath);
+                    Directory.CreateDirectory(previewFolderPath);
                 }
 
-                p_ExtractedFilePath = objFSUICompPresenter.ExtractFileForPreview(executablePath, p_FileName, p_objSysFileID, ReaderID, p_blIsPartial);
+                p_ExtractedFilePath = objFSUICompPresenter.ExtractFileForPreview(previewFolderPath, p_FileName, p_objSysFileID, ReaderID, p_blIsPartial);
             }
             catch (Exception exp)
             {
@@ -656,16 +647,16 @@ namespace TORTEZA.FileSystemUIComponent
                 // The command-line temp folder, the preview folder and the TempFolder beside the
                 // executable are cleared in turn. A failure in one is logged inside
                 // DeleteFolderItems and does not skip the others.
-                string m_strTemp = Common.TempFolderPathForCommandLineDMG;
-                DeleteFolderItems(m_strTemp);
+                string strTempFolder = Common.TempFolderPathForCommandLineDMG;
+                DeleteFolderItems(strTempFolder);
 
-                m_strTemp = Common.PreViewFolderPath;
-                DeleteFolderItems(m_strTemp);
+                strTempFolder = Common.PreViewFolderPath;
+                DeleteFolderItems(strTempFolder);
 
                 string location = Assembly.GetExecutingAssembly().Location;
                 location = location.Substring(0, location.LastIndexOf(Path.DirectorySeparatorChar));
-                m_strTemp = location + Path.DirectorySeparatorChar + @"TempFolder";
-                DeleteFolderItems(m_strTemp);
+                strTempFolder = location + Path.DirectorySeparatorChar + @"TempFolder";
+                DeleteFolderItems(strTempFolder);
 
             }
             catch (Exception ex)
@@ -806,8 +797,7 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
-                string strSelectedNavPanelName = exNavigationBar.SelectedPanel.Name;
-                switch (strSelectedNavPanelName)
+                switch (exNavigationBar.SelectedPanel.Name)
                 {
                     case "exNavigationPanelExplore":
                         // The grid is updated only when the checked node is the one shown, so
@@ -884,10 +874,10 @@ namespace TORTEZA.FileSystemUIComponent
                 {
                     return;
                 }
-                NodeInfo m_objNdInfo = ((NodeInfo)e.Node.Tag);
+                NodeInfo objNdInfo = ((NodeInfo)e.Node.Tag);
                 // Tag must hold a NodeInfo. Any other tag ends up in the catch, and the node text
                 // is not drawn.
-                if (m_objNdInfo.Nodetype == NodeType.Drive && m_objNdInfo.IsCntUpdated)
+                if (objNdInfo.Nodetype == NodeType.Drive && objNdInfo.IsCntUpdated)
                 {
                     SolidBrush textBrush = new SolidBrush(e.Node.TreeView.ForeColor);
                     SolidBrush blueTextBrush = new SolidBrush(Color.Blue);
@@ -906,9 +896,9 @@ namespace TORTEZA.FileSystemUIComponent
 
                         e.Graphics.DrawString(firstPart, e.Node.TreeView.Font, textBrush, e.Node.Bounds.X, e.Node.Bounds.Top);
 
-                        using (Font boldFont = new Font(e.Node.TreeView.Font, FontStyle.Regular))
+                        using (Font regularFont = new Font(e.Node.TreeView.Font, FontStyle.Regular))
                         {
-                            e.Graphics.DrawString(secondPart, boldFont, blueTextBrush, e.Bounds.Left + firstPartWidth, e.Bounds.Top);
+                            e.Graphics.DrawString(secondPart, regularFont, blueTextBrush, e.Bounds.Left + firstPartWidth, e.Bounds.Top);
                         }
                     }
                     blueTextBrush.Dispose();                    
@@ -917,8 +907,7 @@ namespace TORTEZA.FileSystemUIComponent
                 else
                 {
                     SolidBrush blackTextBrush = new SolidBrush(e.Node.TreeView.ForeColor);
-                    string firstPart = e.Node.Text;
-                    e.Graphics.DrawString(firstPart, e.Node.TreeView.Font, blackTextBrush, e.Node.Bounds.X, e.Node.Bounds.Top);
+                    e.Graphics.DrawString(e.Node.Text, e.Node.TreeView.Font, blackTextBrush, e.Node.Bounds.X, e.Node.Bounds.Top);
                     blackTextBrush.Dispose();
                 }
             }
