@@ -508,16 +508,16 @@ namespace TORTEZA.FileSystemUIComponent
         /// <summary>
         /// Checks whether all the prerequisite is Ok... and shows the result to the user
         /// </summary>
-        /// <param name="checkFlag">If true - It will not show the "Prerequisite validated message box"
+        /// <param name="p_blSilent">If true - It will not show the "Prerequisite validated message box"
         /// If false - It will show the message box</param>
 
-        internal void CheckPreRequisiteClick(bool checkFlag)
+        internal void CheckPreRequisiteClick(bool p_blSilent)
         {
             try
             {
                 SysFramework.Tools.Requisite objReq = new SysFramework.Tools.Requisite();
                 objReq.AccessToFileSystem = true;
-                SysFramework.Tools.SysUtil.CheckPrerequisite(objReq, checkFlag);
+                SysFramework.Tools.SysUtil.CheckPrerequisite(objReq, p_blSilent);
             }
             catch (Exception ex)
             {
