@@ -1052,24 +1052,24 @@ namespace TORTEZA.FileSystemUIComponent
             bool blExport = false;
 
             Common.ExportParams objParams = (Common.ExportParams)e.Argument;
-            string p_strDestPath = objParams.strDestPath;
-            List<KeyValuePair<FileID, string>> p_objFileIdPathLst = objParams.listFileIdsAndPath;
-            List<KeyValuePair<FolderID, string>> p_objFolderIdPathLst = objParams.listFolderIdsAndPath;
+            string strDestPath = objParams.strDestPath;
+            List<KeyValuePair<FileID, string>> objFileIdPathLst = objParams.listFileIdsAndPath;
+            List<KeyValuePair<FolderID, string>> objFolderIdPathLst = objParams.listFolderIdsAndPath;
 
             // Clears any earlier stop state on the manager before a new run, and lets the run's
             // first failure start the failure report in this run's destination.
             objViewModelManager.blStopExport = false;
             objViewModelManager.m_boolIsCSVGenerated = false;
-            if (string.IsNullOrEmpty(p_strDestPath) || (p_objFileIdPathLst == null && p_objFolderIdPathLst == null))
+            if (string.IsNullOrEmpty(strDestPath) || (objFileIdPathLst == null && objFolderIdPathLst == null))
             {
                 return blExport;
             }
-            if (p_objFileIdPathLst != null)
+            if (objFileIdPathLst != null)
             {
                 // m_SaveFile stays true while files are saved; every way out clears it again.
                 objViewModelManager.m_SaveFile = true;
 
-                foreach (KeyValuePair<FileID, string> objFileWithID in p_objFileIdPathLst)
+                foreach (KeyValuePair<FileID, string> objFileWithID in objFileIdPathLst)
                 {
                     if (m_StopExtract)
                     {
@@ -1087,17 +1087,17 @@ namespace TORTEZA.FileSystemUIComponent
                     }
                     // Normalises the destination to end in exactly one separator. For example,
                     // "D:\Out" and "D:\Out\" both become "D:\Out\".
-                    objViewModelManager.SaveFile(p_strDestPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, objFileWithID.Key, objFileWithID.Value);
+                    objViewModelManager.SaveFile(strDestPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, objFileWithID.Key, objFileWithID.Value);
                 }
                 objViewModelManager.m_SaveFile = false;
             }
             // Folders are processed after all files. Their destination is passed on without
             // normalising.
-            if (p_objFolderIdPathLst != null)
+            if (objFolderIdPathLst != null)
             {
                 objViewModelManager.m_SaveFile = true;
 
-                foreach (KeyValuePair<FolderID, string> objFolderIdAndPath in p_objFolderIdPathLst)
+                foreach (KeyValuePair<FolderID, string> objFolderIdAndPath in objFolderIdPathLst)
                 {
                     if (m_StopExtract)
                     {
@@ -1111,7 +1111,7 @@ namespace TORTEZA.FileSystemUIComponent
                         objViewModelManager.m_SaveFile = false;
                         return blExport;
                     }
-                    objViewModelManager.SaveFolder(p_strDestPath, objFolderIdAndPath.Key, objFolderIdAndPath.Value);
+                    objViewModelManager.SaveFolder(strDestPath, objFolderIdAndPath.Key, objFolderIdAndPath.Value);
                 }
                 objViewModelManager.m_SaveFile = false;
             }
