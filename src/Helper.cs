@@ -973,10 +973,10 @@ namespace TORTEZA.FileSystemUIComponent
             string strExt = string.Empty;
             try
             {
-                string Temp = (".");
-                if (p_FileName.Contains(Temp))
+                string strDot = ".";
+                if (p_FileName.Contains(strDot))
                 {
-                    int iIndex = p_FileName.LastIndexOf(Temp);
+                    int iIndex = p_FileName.LastIndexOf(strDot);
                     strExt = p_FileName.Substring(iIndex);
                 }
             }
