@@ -994,7 +994,7 @@ namespace TORTEZA.FileSystemUIComponent
         /// <returns></returns>
         internal bool IsPreviewSupported(string FileName)
         {
-            bool b_Handled = false;
+            bool blIsSupported = false;
             try
             {
                 string strExt = GetExtension(FileName);
@@ -1017,7 +1017,7 @@ namespace TORTEZA.FileSystemUIComponent
 
                     if (arrPreviewSupport.Contains(strExt))
                     {
-                        b_Handled = true;
+                        blIsSupported = true;
                     }
                 }
 
@@ -1026,12 +1026,12 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 LogError(oExp);
             }
-            return b_Handled;
+            return blIsSupported;
         }
 
         internal bool IsImage(string FileName)
         {
-            bool b_Handled = false;
+            bool blIsSupported = false;
             try
             {
                 string strExt = GetExtension(FileName);
@@ -1052,7 +1052,7 @@ namespace TORTEZA.FileSystemUIComponent
 
                     if (arrPreviewSupport.Contains(strExt))
                     {
-                        b_Handled = true;
+                        blIsSupported = true;
                     }
                 }
 
@@ -1061,7 +1061,7 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 LogError(oExp);
             }
-            return b_Handled;
+            return blIsSupported;
         }
 
         /// <summary>
