@@ -258,9 +258,9 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 char[] InvalidPathChars = Path.GetInvalidPathChars();
-                foreach (char p_chr in InvalidPathChars)
+                foreach (char chr in InvalidPathChars)
                 {
-                    p_inputStr=p_inputStr.Replace(p_chr, '_');
+                    p_inputStr=p_inputStr.Replace(chr, '_');
                 }
             }
             catch (Exception oExp)
@@ -565,22 +565,22 @@ namespace TORTEZA.FileSystemUIComponent
         /// <param name="p_strFileName"></param>
         internal void SetIcon(ref DataRow p_Row, string p_strFileName)
         {
-            string p_strExt = null;
+            string strExt = null;
             try
             {
                 if (!string.IsNullOrEmpty(p_strFileName))
                 {
                     if (p_strFileName.Contains("."))
                     {
-                        p_strExt = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
+                        strExt = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
                     }
                 }
-                if (!string.IsNullOrEmpty(p_strExt))
+                if (!string.IsNullOrEmpty(strExt))
                 {
-                    p_strExt = p_strExt.ToLower();
+                    strExt = strExt.ToLower();
                 }
-                IconReader.GetFileIcon(p_strExt, IconReader.IconSize.Small, false).Dispose();
-                switch (p_strExt)
+                IconReader.GetFileIcon(strExt, IconReader.IconSize.Small, false).Dispose();
+                switch (strExt)
                 {
                     case ".accdb":
                     case ".mdb":
@@ -662,21 +662,21 @@ namespace TORTEZA.FileSystemUIComponent
 
         internal void SetIcon(ref GridRow p_Row, string p_strFileName)
         {
-            string p_strExt = null;
+            string strExt = null;
             try
             {
                 if (!string.IsNullOrEmpty(p_strFileName))
                 {
                     if (p_strFileName.Contains("."))
                     {
-                        p_strExt = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
+                        strExt = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
                     }
                 }
-                if (!string.IsNullOrEmpty(p_strExt))
+                if (!string.IsNullOrEmpty(strExt))
                 {
-                    p_strExt = p_strExt.ToLower();
+                    strExt = strExt.ToLower();
                 }
-                Icon oIcon = IconReader.GetFileIcon(p_strExt, IconReader.IconSize.Large, false);
+                Icon oIcon = IconReader.GetFileIcon(strExt, IconReader.IconSize.Large, false);
                 p_Row.Cells["Type"].Value = oIcon.ToBitmap();
                 oIcon.Dispose();
             }
@@ -1179,10 +1179,10 @@ namespace TORTEZA.FileSystemUIComponent
 
                     string strReaderId = null;
 
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
 
                     Common.ExtractFileParams oExtractFileParams = null;
@@ -1252,10 +1252,10 @@ namespace TORTEZA.FileSystemUIComponent
                     string FileName = (string)Row.Cells["Name"].Value;
                     string strReaderId = null;
                     
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
 
                     Common.ExtractFileParams oExtractFileParams = null;
@@ -1306,11 +1306,11 @@ namespace TORTEZA.FileSystemUIComponent
                     TORTEZA.FileSystemItems.FileID fileID = new TORTEZA.FileSystemItems.FileID();
                     string FileNodeNumber = (string)Row.Cells["FileNodeNumber"].Value;
                     
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
                     string strReaderId = null;
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
                     fileID.FileNodeNumber = Convert.ToInt64(FileNodeNumber);
 
@@ -1352,10 +1352,10 @@ namespace TORTEZA.FileSystemUIComponent
                     string FileName = (string)Row.Cells["Name"].Value;
                     string strReaderId = null;
 
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
 
                     TORTEZA.FileSystemItems.FileID oFileId = new TORTEZA.FileSystemItems.FileID();
@@ -1437,12 +1437,12 @@ namespace TORTEZA.FileSystemUIComponent
                     string FileNodeNumber = (string)Row.Cells["FileNodeNumber"].Value;
                     string FileName = (string)Row.Cells["Name"].Value;
                     string strReaderId = null;
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
-                    FolderID p_objParentFolderID = (FolderID)Row.Cells["ParentFolderNodeNumber"].Value;
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    FolderID objParentFolderID = (FolderID)Row.Cells["ParentFolderNodeNumber"].Value;
 
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
 
                     TORTEZA.FileSystemItems.FileID oFileId = new TORTEZA.FileSystemItems.FileID();
@@ -1451,7 +1451,7 @@ namespace TORTEZA.FileSystemUIComponent
                     oFileId.FileNodeNumber = Convert.ToInt64(FileNodeNumber);
                     oExtractFileParams = new Common.ExtractFileParams();
                     oExtractFileParams.objFileID = oFileId;
-                    oExtractFileParams.objFileID.ParentFolderID = p_objParentFolderID;
+                    oExtractFileParams.objFileID.ParentFolderID = objParentFolderID;
                     oExtractFileParams.strFileName = FileName;
                     if (!string.IsNullOrEmpty(strReaderId))
                     {
