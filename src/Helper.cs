@@ -2045,114 +2045,114 @@ namespace TORTEZA.FileSystemUIComponent
 
         private void addColumnsToGrid(ref SysDataGridView2 dataGridView, string p_ColName, string p_ColText, ColumnType p_ColType, Image ColumnImage, bool Visible)
         {
-            GridColumn obj = null;
+            GridColumn objColumn = null;
             try
             {
                 switch (p_ColType)
                 {
                     case ColumnType.String:
-                        obj = new GridColumn();
-                        obj.DataType = typeof(string);
-                        obj.Name = p_ColName;
-                        obj.Visible = Visible;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.AutoSizeMode = ColumnAutoSizeMode.Fill;
-                        obj.ReadOnly = true;
+                        objColumn = new GridColumn();
+                        objColumn.DataType = typeof(string);
+                        objColumn.Name = p_ColName;
+                        objColumn.Visible = Visible;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.AutoSizeMode = ColumnAutoSizeMode.Fill;
+                        objColumn.ReadOnly = true;
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     case ColumnType.CheckBox:
-                        obj = new GridColumn();
-                        obj.DataType = typeof(bool);
-                        obj.FilterEditType = FilterEditType.List;
-                        obj.Name = p_ColName;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.Width = 40;
-                        obj.ResizeMode = ColumnResizeMode.None;
-                        obj.ReadOnly = true;
-                        obj.Visible = Visible;
+                        objColumn = new GridColumn();
+                        objColumn.DataType = typeof(bool);
+                        objColumn.FilterEditType = FilterEditType.List;
+                        objColumn.Name = p_ColName;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.Width = 40;
+                        objColumn.ResizeMode = ColumnResizeMode.None;
+                        objColumn.ReadOnly = true;
+                        objColumn.Visible = Visible;
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
 
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     case ColumnType.Image:
-                        obj = new GridColumn();
-                        obj.EditorType = typeof(MyGridImageEditControl);
-                        obj.EditorParams = new object[] { null, DevComponents.DotNetBar.SuperGrid.ImageSizeMode.CenterAlways };
-                        obj.Name = p_ColName;
-                        obj.Visible = Visible;
-                        obj.Width = 22;
-                        obj.ResizeMode = ColumnResizeMode.None;
-                        obj.ReadOnly = true;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.DataType = typeof(Image);
+                        objColumn = new GridColumn();
+                        objColumn.EditorType = typeof(MyGridImageEditControl);
+                        objColumn.EditorParams = new object[] { null, DevComponents.DotNetBar.SuperGrid.ImageSizeMode.CenterAlways };
+                        objColumn.Name = p_ColName;
+                        objColumn.Visible = Visible;
+                        objColumn.Width = 22;
+                        objColumn.ResizeMode = ColumnResizeMode.None;
+                        objColumn.ReadOnly = true;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.DataType = typeof(Image);
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     case ColumnType.DateTime:
-                        obj = new GridColumn();
-                        obj.Name = p_ColName;
-                        obj.HeaderText = p_ColText;
-                        obj.Visible = Visible;
-                        obj.AutoSizeMode = ColumnAutoSizeMode.Fill;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.ReadOnly = true;
-                        obj.DataType = typeof(DateTime);
-                        obj.CellStyles.Default.Alignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                        objColumn = new GridColumn();
+                        objColumn.Name = p_ColName;
+                        objColumn.HeaderText = p_ColText;
+                        objColumn.Visible = Visible;
+                        objColumn.AutoSizeMode = ColumnAutoSizeMode.Fill;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.ReadOnly = true;
+                        objColumn.DataType = typeof(DateTime);
+                        objColumn.CellStyles.Default.Alignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     case ColumnType.Double:
-                        obj = new GridColumn();
-                        obj.DataType = typeof(double);
-                        obj.Name = p_ColName;
-                        obj.Visible = Visible;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.AutoSizeMode = ColumnAutoSizeMode.Fill;
-                        obj.ReadOnly = true;
-                        obj.CellStyles.Default.Alignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                        objColumn = new GridColumn();
+                        objColumn.DataType = typeof(double);
+                        objColumn.Name = p_ColName;
+                        objColumn.Visible = Visible;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.AutoSizeMode = ColumnAutoSizeMode.Fill;
+                        objColumn.ReadOnly = true;
+                        objColumn.CellStyles.Default.Alignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     default:
                         break;
