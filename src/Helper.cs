@@ -365,13 +365,13 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
-                DataGridViewLinkColumn txtCell = new DataGridViewLinkColumn();
-                txtCell.Name = ColumnName;
-                txtCell.Visible = visible;
-                txtCell.DataPropertyName = ColumnName;
-                txtCell.HeaderText = ColumnName;
-                txtCell.Name = ColumnName;
-                p_dataGrid.Columns.Add(txtCell);
+                DataGridViewLinkColumn lnkCell = new DataGridViewLinkColumn();
+                lnkCell.Name = ColumnName;
+                lnkCell.Visible = visible;
+                lnkCell.DataPropertyName = ColumnName;
+                lnkCell.HeaderText = ColumnName;
+                lnkCell.Name = ColumnName;
+                p_dataGrid.Columns.Add(lnkCell);
             }
             catch (Exception oExp)
             {
