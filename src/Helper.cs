@@ -258,9 +258,9 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 char[] InvalidPathChars = Path.GetInvalidPathChars();
-                foreach (char p_chr in InvalidPathChars)
+                foreach (char chr in InvalidPathChars)
                 {
-                    p_inputStr=p_inputStr.Replace(p_chr, '_');
+                    p_inputStr=p_inputStr.Replace(chr, '_');
                 }
             }
             catch (Exception oExp)
@@ -365,13 +365,13 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
-                DataGridViewLinkColumn txtCell = new DataGridViewLinkColumn();
-                txtCell.Name = ColumnName;
-                txtCell.Visible = visible;
-                txtCell.DataPropertyName = ColumnName;
-                txtCell.HeaderText = ColumnName;
-                txtCell.Name = ColumnName;
-                p_dataGrid.Columns.Add(txtCell);
+                DataGridViewLinkColumn lnkCell = new DataGridViewLinkColumn();
+                lnkCell.Name = ColumnName;
+                lnkCell.Visible = visible;
+                lnkCell.DataPropertyName = ColumnName;
+                lnkCell.HeaderText = ColumnName;
+                lnkCell.Name = ColumnName;
+                p_dataGrid.Columns.Add(lnkCell);
             }
             catch (Exception oExp)
             {
@@ -565,22 +565,22 @@ namespace TORTEZA.FileSystemUIComponent
         /// <param name="p_strFileName"></param>
         internal void SetIcon(ref DataRow p_Row, string p_strFileName)
         {
-            string p_strExt = null;
+            string strExt = null;
             try
             {
                 if (!string.IsNullOrEmpty(p_strFileName))
                 {
                     if (p_strFileName.Contains("."))
                     {
-                        p_strExt = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
+                        strExt = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
                     }
                 }
-                if (!string.IsNullOrEmpty(p_strExt))
+                if (!string.IsNullOrEmpty(strExt))
                 {
-                    p_strExt = p_strExt.ToLower();
+                    strExt = strExt.ToLower();
                 }
-                IconReader.GetFileIcon(p_strExt, IconReader.IconSize.Small, false).Dispose();
-                switch (p_strExt)
+                IconReader.GetFileIcon(strExt, IconReader.IconSize.Small, false).Dispose();
+                switch (strExt)
                 {
                     case ".accdb":
                     case ".mdb":
@@ -662,21 +662,21 @@ namespace TORTEZA.FileSystemUIComponent
 
         internal void SetIcon(ref GridRow p_Row, string p_strFileName)
         {
-            string p_strExt = null;
+            string strExt = null;
             try
             {
                 if (!string.IsNullOrEmpty(p_strFileName))
                 {
                     if (p_strFileName.Contains("."))
                     {
-                        p_strExt = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
+                        strExt = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
                     }
                 }
-                if (!string.IsNullOrEmpty(p_strExt))
+                if (!string.IsNullOrEmpty(strExt))
                 {
-                    p_strExt = p_strExt.ToLower();
+                    strExt = strExt.ToLower();
                 }
-                Icon oIcon = IconReader.GetFileIcon(p_strExt, IconReader.IconSize.Large, false);
+                Icon oIcon = IconReader.GetFileIcon(strExt, IconReader.IconSize.Large, false);
                 p_Row.Cells["Type"].Value = oIcon.ToBitmap();
                 oIcon.Dispose();
             }
@@ -973,10 +973,10 @@ namespace TORTEZA.FileSystemUIComponent
             string strExt = string.Empty;
             try
             {
-                string Temp = (".");
-                if (p_FileName.Contains(Temp))
+                string strDot = ".";
+                if (p_FileName.Contains(strDot))
                 {
-                    int iIndex = p_FileName.LastIndexOf(Temp);
+                    int iIndex = p_FileName.LastIndexOf(strDot);
                     strExt = p_FileName.Substring(iIndex);
                 }
             }
@@ -994,7 +994,7 @@ namespace TORTEZA.FileSystemUIComponent
         /// <returns></returns>
         internal bool IsPreviewSupported(string FileName)
         {
-            bool b_Handled = false;
+            bool blIsSupported = false;
             try
             {
                 string strExt = GetExtension(FileName);
@@ -1017,7 +1017,7 @@ namespace TORTEZA.FileSystemUIComponent
 
                     if (arrPreviewSupport.Contains(strExt))
                     {
-                        b_Handled = true;
+                        blIsSupported = true;
                     }
                 }
 
@@ -1026,12 +1026,12 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 LogError(oExp);
             }
-            return b_Handled;
+            return blIsSupported;
         }
 
         internal bool IsImage(string FileName)
         {
-            bool b_Handled = false;
+            bool blIsSupported = false;
             try
             {
                 string strExt = GetExtension(FileName);
@@ -1052,7 +1052,7 @@ namespace TORTEZA.FileSystemUIComponent
 
                     if (arrPreviewSupport.Contains(strExt))
                     {
-                        b_Handled = true;
+                        blIsSupported = true;
                     }
                 }
 
@@ -1061,7 +1061,7 @@ namespace TORTEZA.FileSystemUIComponent
             {
                 LogError(oExp);
             }
-            return b_Handled;
+            return blIsSupported;
         }
 
         /// <summary>
@@ -1179,10 +1179,10 @@ namespace TORTEZA.FileSystemUIComponent
 
                     string strReaderId = null;
 
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
 
                     Common.ExtractFileParams oExtractFileParams = null;
@@ -1252,10 +1252,10 @@ namespace TORTEZA.FileSystemUIComponent
                     string FileName = (string)Row.Cells["Name"].Value;
                     string strReaderId = null;
                     
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
 
                     Common.ExtractFileParams oExtractFileParams = null;
@@ -1306,11 +1306,11 @@ namespace TORTEZA.FileSystemUIComponent
                     TORTEZA.FileSystemItems.FileID fileID = new TORTEZA.FileSystemItems.FileID();
                     string FileNodeNumber = (string)Row.Cells["FileNodeNumber"].Value;
                     
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
                     string strReaderId = null;
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
                     fileID.FileNodeNumber = Convert.ToInt64(FileNodeNumber);
 
@@ -1352,10 +1352,10 @@ namespace TORTEZA.FileSystemUIComponent
                     string FileName = (string)Row.Cells["Name"].Value;
                     string strReaderId = null;
 
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
 
                     TORTEZA.FileSystemItems.FileID oFileId = new TORTEZA.FileSystemItems.FileID();
@@ -1437,12 +1437,12 @@ namespace TORTEZA.FileSystemUIComponent
                     string FileNodeNumber = (string)Row.Cells["FileNodeNumber"].Value;
                     string FileName = (string)Row.Cells["Name"].Value;
                     string strReaderId = null;
-                    DataTable p_DataTable = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
-                    FolderID p_objParentFolderID = (FolderID)Row.Cells["ParentFolderNodeNumber"].Value;
+                    DataTable dtCacheSource = ((SysDataGridView)Row.DataGridView).m_dtCacheSource;
+                    FolderID objParentFolderID = (FolderID)Row.Cells["ParentFolderNodeNumber"].Value;
 
-                    if (p_DataTable.Columns.Contains("ReaderID"))
+                    if (dtCacheSource.Columns.Contains("ReaderID"))
                     {
-                        strReaderId = p_DataTable.Rows[Row.Index]["ReaderID"].ToString();
+                        strReaderId = dtCacheSource.Rows[Row.Index]["ReaderID"].ToString();
                     }
 
                     TORTEZA.FileSystemItems.FileID oFileId = new TORTEZA.FileSystemItems.FileID();
@@ -1451,7 +1451,7 @@ namespace TORTEZA.FileSystemUIComponent
                     oFileId.FileNodeNumber = Convert.ToInt64(FileNodeNumber);
                     oExtractFileParams = new Common.ExtractFileParams();
                     oExtractFileParams.objFileID = oFileId;
-                    oExtractFileParams.objFileID.ParentFolderID = p_objParentFolderID;
+                    oExtractFileParams.objFileID.ParentFolderID = objParentFolderID;
                     oExtractFileParams.strFileName = FileName;
                     if (!string.IsNullOrEmpty(strReaderId))
                     {
@@ -2045,114 +2045,114 @@ namespace TORTEZA.FileSystemUIComponent
 
         private void addColumnsToGrid(ref SysDataGridView2 dataGridView, string p_ColName, string p_ColText, ColumnType p_ColType, Image ColumnImage, bool Visible)
         {
-            GridColumn obj = null;
+            GridColumn objColumn = null;
             try
             {
                 switch (p_ColType)
                 {
                     case ColumnType.String:
-                        obj = new GridColumn();
-                        obj.DataType = typeof(string);
-                        obj.Name = p_ColName;
-                        obj.Visible = Visible;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.AutoSizeMode = ColumnAutoSizeMode.Fill;
-                        obj.ReadOnly = true;
+                        objColumn = new GridColumn();
+                        objColumn.DataType = typeof(string);
+                        objColumn.Name = p_ColName;
+                        objColumn.Visible = Visible;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.AutoSizeMode = ColumnAutoSizeMode.Fill;
+                        objColumn.ReadOnly = true;
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     case ColumnType.CheckBox:
-                        obj = new GridColumn();
-                        obj.DataType = typeof(bool);
-                        obj.FilterEditType = FilterEditType.List;
-                        obj.Name = p_ColName;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.Width = 40;
-                        obj.ResizeMode = ColumnResizeMode.None;
-                        obj.ReadOnly = true;
-                        obj.Visible = Visible;
+                        objColumn = new GridColumn();
+                        objColumn.DataType = typeof(bool);
+                        objColumn.FilterEditType = FilterEditType.List;
+                        objColumn.Name = p_ColName;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.Width = 40;
+                        objColumn.ResizeMode = ColumnResizeMode.None;
+                        objColumn.ReadOnly = true;
+                        objColumn.Visible = Visible;
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
 
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     case ColumnType.Image:
-                        obj = new GridColumn();
-                        obj.EditorType = typeof(MyGridImageEditControl);
-                        obj.EditorParams = new object[] { null, DevComponents.DotNetBar.SuperGrid.ImageSizeMode.CenterAlways };
-                        obj.Name = p_ColName;
-                        obj.Visible = Visible;
-                        obj.Width = 22;
-                        obj.ResizeMode = ColumnResizeMode.None;
-                        obj.ReadOnly = true;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.DataType = typeof(Image);
+                        objColumn = new GridColumn();
+                        objColumn.EditorType = typeof(MyGridImageEditControl);
+                        objColumn.EditorParams = new object[] { null, DevComponents.DotNetBar.SuperGrid.ImageSizeMode.CenterAlways };
+                        objColumn.Name = p_ColName;
+                        objColumn.Visible = Visible;
+                        objColumn.Width = 22;
+                        objColumn.ResizeMode = ColumnResizeMode.None;
+                        objColumn.ReadOnly = true;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.DataType = typeof(Image);
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     case ColumnType.DateTime:
-                        obj = new GridColumn();
-                        obj.Name = p_ColName;
-                        obj.HeaderText = p_ColText;
-                        obj.Visible = Visible;
-                        obj.AutoSizeMode = ColumnAutoSizeMode.Fill;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.ReadOnly = true;
-                        obj.DataType = typeof(DateTime);
-                        obj.CellStyles.Default.Alignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                        objColumn = new GridColumn();
+                        objColumn.Name = p_ColName;
+                        objColumn.HeaderText = p_ColText;
+                        objColumn.Visible = Visible;
+                        objColumn.AutoSizeMode = ColumnAutoSizeMode.Fill;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.ReadOnly = true;
+                        objColumn.DataType = typeof(DateTime);
+                        objColumn.CellStyles.Default.Alignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     case ColumnType.Double:
-                        obj = new GridColumn();
-                        obj.DataType = typeof(double);
-                        obj.Name = p_ColName;
-                        obj.Visible = Visible;
-                        obj.HeaderStyles.Default.Image = ColumnImage;
-                        obj.AutoSizeMode = ColumnAutoSizeMode.Fill;
-                        obj.ReadOnly = true;
-                        obj.CellStyles.Default.Alignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                        objColumn = new GridColumn();
+                        objColumn.DataType = typeof(double);
+                        objColumn.Name = p_ColName;
+                        objColumn.Visible = Visible;
+                        objColumn.HeaderStyles.Default.Image = ColumnImage;
+                        objColumn.AutoSizeMode = ColumnAutoSizeMode.Fill;
+                        objColumn.ReadOnly = true;
+                        objColumn.CellStyles.Default.Alignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         if (ColumnImage != null)
                         {
-                            obj.HeaderText = "";
-                            obj.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
+                            objColumn.HeaderText = "";
+                            objColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleLeft;
                         }
                         else
                         {
-                            obj.HeaderText = p_ColText;
+                            objColumn.HeaderText = p_ColText;
                         }
-                        dataGridView.PrimaryGrid.Columns.Add(obj);
+                        dataGridView.PrimaryGrid.Columns.Add(objColumn);
                         break;
                     default:
                         break;
