@@ -656,7 +656,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             string l_strSourcePath = null;
             string l_strCmd = null;
             string l_strAppPath = null;
-            string l_blnSepar = ",";
+            string l_strSeparator = ",";
             IStorageReader l_objStorageReader = null;
             try
             {
@@ -688,25 +688,25 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                     // OST, EDB, then MBOX.
                     if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("PST".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "OutlookViewer", "OutlookViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "OutlookViewer", "OutlookViewer.exe");
                     }
                     #endregion
                     #region If OST-------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("OST".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "OSTViewer", "OSTViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "OSTViewer", "OSTViewer.exe");
                     }
                     #endregion
                     #region Id EDB-------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("EDB".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "EDBViewer", "EDBViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "EDBViewer", "EDBViewer.exe");
                     }
                     #endregion
                     #region If MBOX------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("MBOX".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "MBOXViewer", "MBOXViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "MBOXViewer", "MBOXViewer.exe");
                     }
                     #endregion
                 }
@@ -722,7 +722,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             string l_strSourcePath = null;
             string l_strCmd = null;
             string l_strAppPath = null;
-            string l_blnSepar = ",";
+            string l_strSeparator = ",";
             IStorageReader l_objStorageReader = null;
             try
             {
@@ -753,25 +753,25 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                     #region if PST-------------------------------------------------------
                     if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("PST".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "OutlookViewer", "OutlookViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "OutlookViewer", "OutlookViewer.exe");
                     }
                     #endregion
                     #region If OST-------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("OST".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "OSTViewer", "OSTViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "OSTViewer", "OSTViewer.exe");
                     }
                     #endregion
                     #region Id EDB-------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("EDB".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "EDBViewer", "EDBViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "EDBViewer", "EDBViewer.exe");
                     }
                     #endregion
                     #region If MBOX------------------------------------------------------
                     else if (p_objFile.Name != null && (p_objFile.Name.ToLower().EndsWith("MBOX".ToLower()) || IsMBOXFile(p_strSourcePath)))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "MBOXViewer", "MBOXViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "MBOXViewer", "MBOXViewer.exe");
                     }
                     #endregion
                 }
