@@ -197,9 +197,9 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 {
                     // Only the first non-null registered reader supplies the drive path. A new
                     // reader is then created for it, and other readers are ignored.
-                    foreach (string p_session in this.m_dictReaderIDToReaderObjMap.Keys)
+                    foreach (string l_strSession in this.m_dictReaderIDToReaderObjMap.Keys)
                     {
-                        IStorageReader l_objReader = this.m_dictReaderIDToReaderObjMap[p_session];
+                        IStorageReader l_objReader = this.m_dictReaderIDToReaderObjMap[l_strSession];
                         if (l_objReader != null)
                         {
                             l_Params.DriveFilePath = l_objReader.FilePath;
