@@ -1279,11 +1279,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strFilename))
                 {
                     Int32 intCounter = 1;
-                    String fileName = System.IO.Path.GetExtension(objFileInfo.Name);
-                    String file = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
+                    String strExtension = System.IO.Path.GetExtension(objFileInfo.Name);
+                    String strBaseName = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
 
-                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName)) { intCounter++; }
-                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName;
+                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension)) { intCounter++; }
+                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension;
                 }
                 else
                 {
@@ -1463,11 +1463,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strFilename))
                 {
                     Int32 intCounter = 1;
-                    String fileName = System.IO.Path.GetExtension(objFileInfo.Name);
-                    String file = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
+                    String strExtension = System.IO.Path.GetExtension(objFileInfo.Name);
+                    String strBaseName = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
 
-                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName)) { intCounter++; }
-                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName;
+                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension)) { intCounter++; }
+                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension;
                 }
                 else
                 {
@@ -1618,11 +1618,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strFilename))
                 {
                     Int32 intCounter = 1;
-                    String fileName = System.IO.Path.GetExtension(objFileInfo.Name);
-                    String file = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
+                    String strExtension = System.IO.Path.GetExtension(objFileInfo.Name);
+                    String strBaseName = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
 
-                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName)) { intCounter++; }
-                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName;
+                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension)) { intCounter++; }
+                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension;
                 }
                 else
                 {
