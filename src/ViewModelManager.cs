@@ -1218,7 +1218,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             byte[] byteData = null;
             int intPercent = 0, intTempPercent = 0;
 
-            string strFile = p_strPath;//added to use for CSV reports
+            string strDestinationPath = p_strPath;//added to use for CSV reports
             try
             {
                 if (String.IsNullOrEmpty(p_strPath) || p_objFileID == null)
@@ -1370,7 +1370,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                     // The failure CSV is created lazily on the first error, in the folder the
                     // export was asked to write to. It then stays open in slot 0 for later rows.
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(strFile);
+                        m_boolIsCSVGenerated = CreateCSVReports(strDestinationPath);
                     // A failure before the file info is obtained writes no CSV row at all.
                     if (objFileInfo != null)
                     {
@@ -1404,7 +1404,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             byte[] byteData = null;
             int intPercent = 0, intTempPercent = 0;
 
-            string strFile = p_strPath;//added to use for CSV reports
+            string strDestinationPath = p_strPath;//added to use for CSV reports
             FileID l_FileId = null;
             try
             {
@@ -1537,7 +1537,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(strFile);
+                        m_boolIsCSVGenerated = CreateCSVReports(strDestinationPath);
                     if (objFileInfo != null)
                     {
                         if (exp.Message.Contains("Object reference not set to an instance of an object."))
@@ -1567,7 +1567,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             byte[] byteData = null;
             int intPercent = 0, intTempPercent = 0;
 
-            string strFile = p_strPath;//added to use for CSV reports
+            string strDestinationPath = p_strPath;//added to use for CSV reports
             try
             {
                 if (String.IsNullOrEmpty(p_strPath) || p_objFileID == null)
@@ -1690,7 +1690,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(strFile);
+                        m_boolIsCSVGenerated = CreateCSVReports(strDestinationPath);
                     if (objFileInfo != null)
                     {
                         if (exp.Message.Contains("Object reference not set to an instance of an object."))
