@@ -311,7 +311,6 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             SysFile objFileToExport = null;
             IStorageReader l_objStorageReader = null;
             int intBufferSize = 0;
-            string p_strDestinationPath = p_strFolderPath;
             if (p_objFileID == null || string.IsNullOrEmpty(p_strFolderPath) ||
                  string.IsNullOrEmpty(p_strFileName) || string.IsNullOrEmpty(p_strReaderID))
             {
@@ -412,7 +411,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(p_strDestinationPath);
+                        m_boolIsCSVGenerated = CreateCSVReports(p_strFolderPath);
                     // Commas in the message become spaces so the row keeps its three CSV fields.
                     _csvWriter[0].AddRow(p_strFileName, p_strFolderPath, e.Message.Replace(",", " "));
                 }
@@ -434,7 +433,6 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             SysFile objFileToExport = null;
             IStorageReader l_objStorageReader = null;
             int intBufferSize = 0;
-            string p_strDestinationPath = p_strFolderPath;
             if (p_objFileID == null || string.IsNullOrEmpty(p_strFolderPath) ||
                  string.IsNullOrEmpty(p_strFileName) || string.IsNullOrEmpty(p_strReaderID))
             {
@@ -534,7 +532,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(p_strDestinationPath);
+                        m_boolIsCSVGenerated = CreateCSVReports(p_strFolderPath);
                     _csvWriter[0].AddRow(p_strFileName, p_strFolderPath, e.Message.Replace(",", " "));
                 }
                 else
