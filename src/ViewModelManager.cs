@@ -1711,8 +1711,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             {
                 // Invalid path characters become underscores. Errors are logged, and the input is
                 // returned unchanged.
-                char[] pa = Path.GetInvalidPathChars();
-                foreach (char ch in pa)
+                foreach (char ch in Path.GetInvalidPathChars())
                     p_inputStr = p_inputStr.Replace(ch, '_');
             }
             catch (Exception er)
