@@ -1759,8 +1759,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                         {
                             if (!string.IsNullOrEmpty(FileEntry))
                             {
-                                string strTempPath = RemoveInvalidCharsFromFileName(FileEntry);
-                                ret_strCreateDir = ret_strCreateDir + Path.DirectorySeparatorChar + strTempPath;
+                                ret_strCreateDir = ret_strCreateDir + Path.DirectorySeparatorChar + RemoveInvalidCharsFromFileName(FileEntry);
                             }
                             if (!Directory.Exists(ret_strCreateDir))
                             {
