@@ -1076,7 +1076,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
         /// <summary>
         /// Use to scan all selected files; the successfully scanned ones are removed from the list
         /// </summary>
-        internal bool ProcessPartitions(ref List<string> p_strPath)
+        internal bool ProcessPartitions(ref List<string> p_lstPaths)
         {
             FileSystemReaderParams l_Params = null;
             StorageParams l_SParam = null;
@@ -1091,10 +1091,10 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
 
             try
             {
-                if (p_strPath != null)
+                if (p_lstPaths != null)
                 {
                     l_lstScannedPaths = new List<string>();
-                    foreach (string l_strSelectedPath in p_strPath)
+                    foreach (string l_strSelectedPath in p_lstPaths)
                     {
                         try
                         {
@@ -1161,9 +1161,9 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 // failed.
                 foreach (string l_strScannedPath in l_lstScannedPaths)
                 {
-                    if (p_strPath.Contains(l_strScannedPath))
+                    if (p_lstPaths.Contains(l_strScannedPath))
                     {
-                        p_strPath.Remove(l_strScannedPath);
+                        p_lstPaths.Remove(l_strScannedPath);
                     }
                 }
 
