@@ -197,9 +197,9 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 {
                     // Only the first non-null registered reader supplies the drive path. A new
                     // reader is then created for it, and other readers are ignored.
-                    foreach (string p_session in this.m_dictReaderIDToReaderObjMap.Keys)
+                    foreach (string l_strSession in this.m_dictReaderIDToReaderObjMap.Keys)
                     {
-                        IStorageReader l_objReader = this.m_dictReaderIDToReaderObjMap[p_session];
+                        IStorageReader l_objReader = this.m_dictReaderIDToReaderObjMap[l_strSession];
                         if (l_objReader != null)
                         {
                             l_Params.DriveFilePath = l_objReader.FilePath;
@@ -311,7 +311,6 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             SysFile objFileToExport = null;
             IStorageReader l_objStorageReader = null;
             int intBufferSize = 0;
-            string p_strDestinationPath = p_strFolderPath;
             if (p_objFileID == null || string.IsNullOrEmpty(p_strFolderPath) ||
                  string.IsNullOrEmpty(p_strFileName) || string.IsNullOrEmpty(p_strReaderID))
             {
@@ -412,7 +411,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(p_strDestinationPath);
+                        m_boolIsCSVGenerated = CreateCSVReports(p_strFolderPath);
                     // Commas in the message become spaces so the row keeps its three CSV fields.
                     _csvWriter[0].AddRow(p_strFileName, p_strFolderPath, e.Message.Replace(",", " "));
                 }
@@ -434,7 +433,6 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             SysFile objFileToExport = null;
             IStorageReader l_objStorageReader = null;
             int intBufferSize = 0;
-            string p_strDestinationPath = p_strFolderPath;
             if (p_objFileID == null || string.IsNullOrEmpty(p_strFolderPath) ||
                  string.IsNullOrEmpty(p_strFileName) || string.IsNullOrEmpty(p_strReaderID))
             {
@@ -534,7 +532,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(p_strDestinationPath);
+                        m_boolIsCSVGenerated = CreateCSVReports(p_strFolderPath);
                     _csvWriter[0].AddRow(p_strFileName, p_strFolderPath, e.Message.Replace(",", " "));
                 }
                 else
@@ -656,7 +654,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             string l_strSourcePath = null;
             string l_strCmd = null;
             string l_strAppPath = null;
-            string l_blnSepar = ",";
+            string l_strSeparator = ",";
             IStorageReader l_objStorageReader = null;
             try
             {
@@ -688,25 +686,25 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                     // OST, EDB, then MBOX.
                     if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("PST".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "OutlookViewer", "OutlookViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "OutlookViewer", "OutlookViewer.exe");
                     }
                     #endregion
                     #region If OST-------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("OST".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "OSTViewer", "OSTViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "OSTViewer", "OSTViewer.exe");
                     }
                     #endregion
                     #region Id EDB-------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("EDB".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "EDBViewer", "EDBViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "EDBViewer", "EDBViewer.exe");
                     }
                     #endregion
                     #region If MBOX------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("MBOX".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "MBOXViewer", "MBOXViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "MBOXViewer", "MBOXViewer.exe");
                     }
                     #endregion
                 }
@@ -722,7 +720,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             string l_strSourcePath = null;
             string l_strCmd = null;
             string l_strAppPath = null;
-            string l_blnSepar = ",";
+            string l_strSeparator = ",";
             IStorageReader l_objStorageReader = null;
             try
             {
@@ -753,25 +751,25 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                     #region if PST-------------------------------------------------------
                     if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("PST".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "OutlookViewer", "OutlookViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "OutlookViewer", "OutlookViewer.exe");
                     }
                     #endregion
                     #region If OST-------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("OST".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "OSTViewer", "OSTViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "OSTViewer", "OSTViewer.exe");
                     }
                     #endregion
                     #region Id EDB-------------------------------------------------------
                     else if (p_objFile.Name != null && p_objFile.Name.ToLower().EndsWith("EDB".ToLower()))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "EDBViewer", "EDBViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "EDBViewer", "EDBViewer.exe");
                     }
                     #endregion
                     #region If MBOX------------------------------------------------------
                     else if (p_objFile.Name != null && (p_objFile.Name.ToLower().EndsWith("MBOX".ToLower()) || IsMBOXFile(p_strSourcePath)))
                     {
-                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_blnSepar, "MBOXViewer", "MBOXViewer.exe");
+                        LaunchViewer(p_objFile, l_strSourcePath, ref l_strAppPath, ref l_strCmd, l_strSeparator, "MBOXViewer", "MBOXViewer.exe");
                     }
                     #endregion
                 }
@@ -1078,7 +1076,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
         /// <summary>
         /// Use to scan all selected files; the successfully scanned ones are removed from the list
         /// </summary>
-        internal bool ProcessPartitions(ref List<string> p_strPath)
+        internal bool ProcessPartitions(ref List<string> p_lstPaths)
         {
             FileSystemReaderParams l_Params = null;
             StorageParams l_SParam = null;
@@ -1093,10 +1091,10 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
 
             try
             {
-                if (p_strPath != null)
+                if (p_lstPaths != null)
                 {
                     l_lstScannedPaths = new List<string>();
-                    foreach (string l_strSelectedPath in p_strPath)
+                    foreach (string l_strSelectedPath in p_lstPaths)
                     {
                         try
                         {
@@ -1163,9 +1161,9 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 // failed.
                 foreach (string l_strScannedPath in l_lstScannedPaths)
                 {
-                    if (p_strPath.Contains(l_strScannedPath))
+                    if (p_lstPaths.Contains(l_strScannedPath))
                     {
-                        p_strPath.Remove(l_strScannedPath);
+                        p_lstPaths.Remove(l_strScannedPath);
                     }
                 }
 
@@ -1218,7 +1216,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             byte[] byteData = null;
             int intPercent = 0, intTempPercent = 0;
 
-            string strFile = p_strPath;//added to use for CSV reports
+            string strDestinationPath = p_strPath;//added to use for CSV reports
             try
             {
                 if (String.IsNullOrEmpty(p_strPath) || p_objFileID == null)
@@ -1279,11 +1277,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strFilename))
                 {
                     Int32 intCounter = 1;
-                    String fileName = System.IO.Path.GetExtension(objFileInfo.Name);
-                    String file = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
+                    String strExtension = System.IO.Path.GetExtension(objFileInfo.Name);
+                    String strBaseName = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
 
-                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName)) { intCounter++; }
-                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName;
+                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension)) { intCounter++; }
+                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension;
                 }
                 else
                 {
@@ -1370,7 +1368,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                     // The failure CSV is created lazily on the first error, in the folder the
                     // export was asked to write to. It then stays open in slot 0 for later rows.
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(strFile);
+                        m_boolIsCSVGenerated = CreateCSVReports(strDestinationPath);
                     // A failure before the file info is obtained writes no CSV row at all.
                     if (objFileInfo != null)
                     {
@@ -1404,7 +1402,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             byte[] byteData = null;
             int intPercent = 0, intTempPercent = 0;
 
-            string strFile = p_strPath;//added to use for CSV reports
+            string strDestinationPath = p_strPath;//added to use for CSV reports
             FileID l_FileId = null;
             try
             {
@@ -1463,11 +1461,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strFilename))
                 {
                     Int32 intCounter = 1;
-                    String fileName = System.IO.Path.GetExtension(objFileInfo.Name);
-                    String file = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
+                    String strExtension = System.IO.Path.GetExtension(objFileInfo.Name);
+                    String strBaseName = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
 
-                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName)) { intCounter++; }
-                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName;
+                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension)) { intCounter++; }
+                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension;
                 }
                 else
                 {
@@ -1537,7 +1535,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(strFile);
+                        m_boolIsCSVGenerated = CreateCSVReports(strDestinationPath);
                     if (objFileInfo != null)
                     {
                         if (exp.Message.Contains("Object reference not set to an instance of an object."))
@@ -1567,7 +1565,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             byte[] byteData = null;
             int intPercent = 0, intTempPercent = 0;
 
-            string strFile = p_strPath;//added to use for CSV reports
+            string strDestinationPath = p_strPath;//added to use for CSV reports
             try
             {
                 if (String.IsNullOrEmpty(p_strPath) || p_objFileID == null)
@@ -1618,11 +1616,11 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strFilename))
                 {
                     Int32 intCounter = 1;
-                    String fileName = System.IO.Path.GetExtension(objFileInfo.Name);
-                    String file = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
+                    String strExtension = System.IO.Path.GetExtension(objFileInfo.Name);
+                    String strBaseName = System.IO.Path.GetFileNameWithoutExtension(objFileInfo.Name);
 
-                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName)) { intCounter++; }
-                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + file + "(" + intCounter + ")" + fileName;
+                    while (System.IO.File.Exists(p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension)) { intCounter++; }
+                    p_strPath = p_strPath + System.IO.Path.DirectorySeparatorChar + strBaseName + "(" + intCounter + ")" + strExtension;
                 }
                 else
                 {
@@ -1690,7 +1688,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                 if (ConfigurationSettings.IsExportReportGenerated)
                 {
                     if (!m_boolIsCSVGenerated)
-                        m_boolIsCSVGenerated = CreateCSVReports(strFile);
+                        m_boolIsCSVGenerated = CreateCSVReports(strDestinationPath);
                     if (objFileInfo != null)
                     {
                         if (exp.Message.Contains("Object reference not set to an instance of an object."))
@@ -1713,8 +1711,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
             {
                 // Invalid path characters become underscores. Errors are logged, and the input is
                 // returned unchanged.
-                char[] pa = Path.GetInvalidPathChars();
-                foreach (char ch in pa)
+                foreach (char ch in Path.GetInvalidPathChars())
                     p_inputStr = p_inputStr.Replace(ch, '_');
             }
             catch (Exception er)
@@ -1762,8 +1759,7 @@ namespace TORTEZA.FileSystemUIComponent//fsuic
                         {
                             if (!string.IsNullOrEmpty(FileEntry))
                             {
-                                string strTempPath = RemoveInvalidCharsFromFileName(FileEntry);
-                                ret_strCreateDir = ret_strCreateDir + Path.DirectorySeparatorChar + strTempPath;
+                                ret_strCreateDir = ret_strCreateDir + Path.DirectorySeparatorChar + RemoveInvalidCharsFromFileName(FileEntry);
                             }
                             if (!Directory.Exists(ret_strCreateDir))
                             {
