@@ -444,20 +444,20 @@ namespace TORTEZA.FileSystemUIComponent.View
                 #endregion  
 
                 #region To add click event for mailfiles on column type click
-                string bTemp = null;
-                bool blMboxFile = false;
-                SysFile objSys1 = null;
+                string strExtractedFilePath = null;
+                bool blIsPropertyView = false;
+                SysFile objSysFile = null;
 
                 string strFileName = (string)Row.Cells["Name"].Value;
                 // Column 8 is the column-type cell; a click there opens a mailbox in the external
                 // viewer, but only when the name does not end in .emlx, the helper recognises the
                 // row as a mailbox, and the viewer check reports it as not running. Any other
                 // click falls through to the preview branch.
-                if (e.ColumnIndex == 8 && !(strFileName.EndsWith(".emlx", StringComparison.OrdinalIgnoreCase)) && m_objHelper.IsMBOXFile(Row, out bTemp) && !CheckIfAppRunning())
+                if (e.ColumnIndex == 8 && !(strFileName.EndsWith(".emlx", StringComparison.OrdinalIgnoreCase)) && m_objHelper.IsMBOXFile(Row, out strExtractedFilePath) && !CheckIfAppRunning())
                 {
-                    FileID objSysFiId1 = null;
+                    FileID objSysFileId = null;
 
-                    objSysFiId1 = new FileID();
+                    objSysFileId = new FileID();
 
                     string strFileNodeNumber = (string)Row.Cells["FileNodeNumber"].Value;
                     SysFramework.Tools.SysDataGridView.SysDataGridView objSrcGrid = (SysFramework.Tools.SysDataGridView.SysDataGridView)Row.DataGridView;
@@ -472,14 +472,14 @@ namespace TORTEZA.FileSystemUIComponent.View
                         strReaderID = dt.Rows[Row.Index]["ReaderID"].ToString();
                     }
 
-                    objSysFiId1.FileNodeNumber = Convert.ToInt64(strFileNodeNumber);
-                    objSys1 = m_objFSUIComponentPresenter.GetFileFromID(objSysFiId1, strReaderID);
-                    m_objFSUIComponentPresenter.MailFileViewClick(objSys1, strReaderID, bTemp);
+                    objSysFileId.FileNodeNumber = Convert.ToInt64(strFileNodeNumber);
+                    objSysFile = m_objFSUIComponentPresenter.GetFileFromID(objSysFileId, strReaderID);
+                    m_objFSUIComponentPresenter.MailFileViewClick(objSysFile, strReaderID, strExtractedFilePath);
                 } 
                 #endregion
 
 
-                else if (!m_objHelper.PreviewSelRows(Row, blMboxFile, objSys1))
+                else if (!m_objHelper.PreviewSelRows(Row, blIsPropertyView, objSysFile))
                 {
                     PreviewSelRows(Row);
                 }
