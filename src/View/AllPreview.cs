@@ -295,7 +295,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                 string strFileName = (string)p_Row.Cells["Name"].Value;
                 FileID objSysFileId = new FileID();
                 bool blisMbox = false;
-                string ExtrWacthFile = string.Empty;
+                string strExtractedFilePath = string.Empty;
 
                 objSysFileId.FileNodeNumber = Convert.ToInt64(strFileNodeNumber);
                 // To check for temp saved emlx and mbox file types
@@ -305,13 +305,13 @@ namespace TORTEZA.FileSystemUIComponent.View
                     // it is extracted first to learn which kind it is; eExtractFile is invoked
                     // without a null check and a missing subscriber throws, which the catch below
                     // logs.
-                    eExtractFile(objSysFileId, strFileName, out ExtrWacthFile);
+                    eExtractFile(objSysFileId, strFileName, out strExtractedFilePath);
 
                     // An empty path means extraction produced nothing, so the preview is set
                     // without the mailbox flag.
-                    if (!string.IsNullOrEmpty(ExtrWacthFile))
+                    if (!string.IsNullOrEmpty(strExtractedFilePath))
                     {
-                        blisMbox = m_objFSUIComponentPresenter.objViewModelManager.IsMBOXFile(ExtrWacthFile);
+                        blisMbox = m_objFSUIComponentPresenter.objViewModelManager.IsMBOXFile(strExtractedFilePath);
                         m_objFSUIComponentPresenter.SetMailDataView(ref m_objFileDataView, objSysFileId, m_strReaderID, blisMbox);
                     }
                     else
