@@ -229,7 +229,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                 // throws, the catch logs it, and the steps below (view refresh and button
                 // placement) are skipped.
                 driveLstView.Groups[0].Items[0].Selected = true;
-                this.addItemsToDriveListView(driveLstView.Groups[0].Items[0].Text);
+                this.showPartitionProperties(driveLstView.Groups[0].Items[0].Text);
                 driveLstView.Refresh();
                 // The buttons are rebuilt here from the final item positions. Buttons added inside
                 // the loop were placed before the view switched to LargeIcon.
@@ -526,7 +526,7 @@ namespace TORTEZA.FileSystemUIComponent.View
             }
         }
 
-        private void addItemsToDriveListView(string p_strVal)
+        private void showPartitionProperties(string p_strVal)
         {
             PartitionInfo f_objPartInfo = null;
             try
@@ -709,7 +709,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                 // If the click hit no item, m_Item is null, so this throws and the property grid
                 // keeps its previous selection.
                 f_strVal = m_Item.Text;
-                this.addItemsToDriveListView(f_strVal);
+                this.showPartitionProperties(f_strVal);
             }
             catch (Exception ex)
             {
