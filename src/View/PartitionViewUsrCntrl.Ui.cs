@@ -303,7 +303,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                 buttonItem.BackColor = Color.Green;
                 buttonItem.ForeColor = Color.White;
                 buttonItem.Size = new Size(50, 23);
-                buttonItem.Click += new EventHandler(btn_Click);
+                buttonItem.Click += new EventHandler(btnScan_Click);
                 this.driveLstView.Controls.Add(buttonItem);
                 buttonItem.BringToFront();
                 m_listButton.Add(buttonItem);
@@ -401,7 +401,7 @@ namespace TORTEZA.FileSystemUIComponent.View
             }
         }
 
-        private void btn_Click(object sender, EventArgs e)
+        private void btnScan_Click(object sender, EventArgs e)
         {
             PartitionInfo f_objDriveInfo = null;
             try
@@ -754,7 +754,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                     buttonItem.BackColor = Color.Green;
                     buttonItem.ForeColor = Color.White;
                     buttonItem.Size = new Size(50, 23);
-                    buttonItem.Click += new EventHandler(btn_Click);
+                    buttonItem.Click += new EventHandler(btnScan_Click);
                     this.driveLstView.Controls.Add(buttonItem);
                     buttonItem.BringToFront();
                     m_listButton.Add(buttonItem);
