@@ -229,7 +229,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                 // throws, the catch logs it, and the steps below (view refresh and button
                 // placement) are skipped.
                 driveLstView.Groups[0].Items[0].Selected = true;
-                this.addItemsToDriveListView(driveLstView.Groups[0].Items[0].Text);
+                this.showPartitionProperties(driveLstView.Groups[0].Items[0].Text);
                 driveLstView.Refresh();
                 // The buttons are rebuilt here from the final item positions. Buttons added inside
                 // the loop were placed before the view switched to LargeIcon.
@@ -303,7 +303,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                 buttonItem.BackColor = Color.Green;
                 buttonItem.ForeColor = Color.White;
                 buttonItem.Size = new Size(50, 23);
-                buttonItem.Click += new EventHandler(btn_Click);
+                buttonItem.Click += new EventHandler(btnScan_Click);
                 this.driveLstView.Controls.Add(buttonItem);
                 buttonItem.BringToFront();
                 m_listButton.Add(buttonItem);
@@ -401,7 +401,7 @@ namespace TORTEZA.FileSystemUIComponent.View
             }
         }
 
-        private void btn_Click(object sender, EventArgs e)
+        private void btnScan_Click(object sender, EventArgs e)
         {
             PartitionInfo f_objDriveInfo = null;
             try
@@ -526,7 +526,7 @@ namespace TORTEZA.FileSystemUIComponent.View
             }
         }
 
-        private void addItemsToDriveListView(string p_strVal)
+        private void showPartitionProperties(string p_strVal)
         {
             PartitionInfo f_objPartInfo = null;
             try
@@ -709,7 +709,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                 // If the click hit no item, m_Item is null, so this throws and the property grid
                 // keeps its previous selection.
                 f_strVal = m_Item.Text;
-                this.addItemsToDriveListView(f_strVal);
+                this.showPartitionProperties(f_strVal);
             }
             catch (Exception ex)
             {
@@ -754,7 +754,7 @@ namespace TORTEZA.FileSystemUIComponent.View
                     buttonItem.BackColor = Color.Green;
                     buttonItem.ForeColor = Color.White;
                     buttonItem.Size = new Size(50, 23);
-                    buttonItem.Click += new EventHandler(btn_Click);
+                    buttonItem.Click += new EventHandler(btnScan_Click);
                     this.driveLstView.Controls.Add(buttonItem);
                     buttonItem.BringToFront();
                     m_listButton.Add(buttonItem);
