@@ -265,7 +265,7 @@ namespace TORTEZA.FileSystemUIComponent
             this.toolStripBtnForward.Enabled = false;
             this.toolStripBtnForward.Name = "toolStripBtnForward";
             this.toolStripBtnForward.Text = "Forward";
-            this.toolStripBtnForward.Click += new System.EventHandler(this.toolStripButton1_Click);
+            this.toolStripBtnForward.Click += new System.EventHandler(this.toolStripBtnForward_Click);
             // 
             // toolStrpBtnRefresh
             // 

@@ -789,7 +789,7 @@ namespace TORTEZA.FileSystemUIComponent
                 {
                     UpdateTreeNodes();
                     if (panel_Body.Contains(m_partView))
-                        toolStripButton1_Click(sender, e);
+                        toolStripBtnForward_Click(sender, e);
                 }
 
                 if (null != m_objSrchUsrCntrl)

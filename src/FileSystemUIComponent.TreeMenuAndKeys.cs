@@ -648,7 +648,7 @@ namespace TORTEZA.FileSystemUIComponent
                             break;
 
                         case "Forward":
-                            toolStripButton1_Click(toolStripBtnForward, new EventArgs());
+                            toolStripBtnForward_Click(toolStripBtnForward, new EventArgs());
                             break;
 
 
@@ -777,7 +777,7 @@ namespace TORTEZA.FileSystemUIComponent
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void toolStripButton1_Click(object sender, EventArgs e)
+        private void toolStripBtnForward_Click(object sender, EventArgs e)
         {
             // Forward swaps the partition view for the results split view and shows the extract
             // controls and the deleted-items footer.

@@ -318,7 +318,7 @@ namespace TORTEZA.FileSystemUIComponent.Tests
             Assert.NotNull(Node(l_objRoot, "SAMPLE\\Root\\Documents\\Letters"));
             // A folder of the file, shown as the Open button shows it, is listed by the file's own reader.
             m_objForm.UpdateTreeNodes();
-            typeof(FileSystemUIComponent).GetMethod("toolStripButton1_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_objForm, new object[] { null, EventArgs.Empty });
+            typeof(FileSystemUIComponent).GetMethod("toolStripBtnForward_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_objForm, new object[] { null, EventArgs.Empty });
             l_objRoot.ExpandAll();
             DataTable l_dtFiles = ClickFolder(Node(l_objRoot, "SAMPLE\\Root\\Pictures"));
             Assert.Equal(new[] { "logo.png", "photo.bmp" }, l_dtFiles.Rows.Cast<DataRow>().Select(r => (string)r["Name"]).OrderBy(n => n));
