@@ -152,7 +152,7 @@ namespace TORTEZA.FileSystemUIComponent
             this.closeAltCToolStripMenuItem.Enabled = false;
             this.closeAltCToolStripMenuItem.Name = "closeAltCToolStripMenuItem";
             this.closeAltCToolStripMenuItem.Text = "Close      (Alt+C)";
-            this.closeAltCToolStripMenuItem.Click += new System.EventHandler(this.f_ToolStrpMnuItm_Click);
+            this.closeAltCToolStripMenuItem.Click += new System.EventHandler(this.f_ToolStrpMnuItmClose_Click);
             // 
             // ExtractToolStripMenuItem
             // 
@@ -284,7 +284,7 @@ namespace TORTEZA.FileSystemUIComponent
             this.toolStripBtn_Close.Enabled = false;
             this.toolStripBtn_Close.Name = "toolStripBtn_Close";
             this.toolStripBtn_Close.Text = "Close";
-            this.toolStripBtn_Close.Click += new System.EventHandler(this.f_ToolStrpMnuItm_Click);
+            this.toolStripBtn_Close.Click += new System.EventHandler(this.f_ToolStrpMnuItmClose_Click);
             // 
             // toolStripBtn_Extract
             // 

@@ -95,7 +95,7 @@ namespace TORTEZA.FileSystemUIComponent
                 ContextMenuStripTree.Items.Add(ToolStrpMnuItmCollapse);
                 ContextMenuStripTree.Items.Add(_ContextMenuStripExpandAll, null, f_ToolStrpMnuItmExpandAll_Click);
                 ContextMenuStripTree.Items.Add(_ContextMenuStripCollapseAll, null, f_ToolStrpMnuItmCollapseAll_Click);
-                ContextMenuStripTree.Items.Add(_ContextMenuStripClose, null, f_ToolStrpMnuItm_Click).Enabled = toolStripBtn_Close.Enabled;
+                ContextMenuStripTree.Items.Add(_ContextMenuStripClose, null, f_ToolStrpMnuItmClose_Click).Enabled = toolStripBtn_Close.Enabled;
                 ContextMenuStripTree.Items.Add(_ContextMenuStripCloseAll, null, f_ToolStrpMnuItmCloseAll_Click);
 
                 // The context menu is shown at the screen cursor position, not at the
@@ -340,7 +340,7 @@ namespace TORTEZA.FileSystemUIComponent
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void f_ToolStrpMnuItm_Click(object sender, EventArgs e)
+        private void f_ToolStrpMnuItmClose_Click(object sender, EventArgs e)
         {
             // The Close shortcut also comes through here, so a disabled Close button makes the key
             // do nothing.
@@ -638,7 +638,7 @@ namespace TORTEZA.FileSystemUIComponent
 
                         
                         case "Close":
-                            f_ToolStrpMnuItm_Click(toolStripBtn_Close, new EventArgs());
+                            f_ToolStrpMnuItmClose_Click(toolStripBtn_Close, new EventArgs());
 
                             break;
 

@@ -507,8 +507,8 @@ namespace TORTEZA.FileSystemUIComponent
             // the shared menu handler.
             if (Common.AppSettings.IsViewerVHDX)
             {
-                this.closeAltCToolStripMenuItem.Click += new System.EventHandler(f_ToolStrpMnuItm_Click);
-                this.toolStripBtn_Close.Click += new System.EventHandler(f_ToolStrpMnuItm_Click);
+                this.closeAltCToolStripMenuItem.Click += new System.EventHandler(f_ToolStrpMnuItmClose_Click);
+                this.toolStripBtn_Close.Click += new System.EventHandler(f_ToolStrpMnuItmClose_Click);
                 this.closeAltCToolStripMenuItem.Enabled = false;
                 this.toolStripBtn_Close.Enabled = false;
                 this.toolStripBtn_Close.Image = Properties.Resources.close2;
