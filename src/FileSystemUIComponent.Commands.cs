@@ -727,7 +727,7 @@ namespace TORTEZA.FileSystemUIComponent
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OutlookStyleUI_FormClosing(object sender, FormClosingEventArgs e)
+        private void FileSystemUIComponent_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {

@@ -492,8 +492,8 @@ namespace TORTEZA.FileSystemUIComponent
             this.Controls.Add(this.tableLayoutPanel_Main);
             this.MainMenuStrip = this.menuStrip;
             this.Name = "FileSystemUIComponent";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.OutlookStyleUI_FormClosing);
-            this.Load += new System.EventHandler(this.OutlookStyleUI_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FileSystemUIComponent_FormClosing);
+            this.Load += new System.EventHandler(this.FileSystemUIComponent_Load);
             this.Shown += new System.EventHandler(this.FileSystemUIComponent_Shown);
             this.SizeChanged += new System.EventHandler(this.FileSystemUIComponent_SizeChanged);
             this.Resize += new System.EventHandler(this.FileSystemUIComponent_Resize);

@@ -684,12 +684,12 @@ namespace TORTEZA.FileSystemUIComponent
 
         #region EVENT HANDLER
         /// <summary>
-        /// Load event of OutlookStyleUI form
+        /// Load event of the form
         /// </summary>
         /// <param name="sender">System's Object</param>
         /// <param name="e">System's Events</param>
         /// 
-        private void OutlookStyleUI_Load(object sender, EventArgs e)
+        private void FileSystemUIComponent_Load(object sender, EventArgs e)
         {
             string strProjDir = null;
             string strVersion = string.Empty;
