@@ -870,14 +870,14 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 // Folder IDs are written only outside scan-loading mode; each ID is inserted and
-                // then the -100 entry is added after them.
+                // then the END_OF_FOLDERS entry is added after them.
                 if (!m_ObjScanLoadingMode)
                 {
                 foreach (long lngID in m_lstOfFolders)
                 {
                     m_objHelper.m_ObjManager.InsertIntoFolderItem(lngID);
                 }
-                m_objHelper.m_ObjManager.InsertIntoFolderItem(-100);
+                m_objHelper.m_ObjManager.InsertIntoFolderItem(DataBaseManager.END_OF_FOLDERS);
                 }
             }
             catch (Exception e)

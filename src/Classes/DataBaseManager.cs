@@ -15,7 +15,7 @@ namespace TORTEZA.FileSystemUIComponent.Classes
         /// <summary>
         /// The id that ends a scan's list of folders and commits it.
         /// </summary>
-        private const long END_OF_FOLDERS = -100;
+        internal const long END_OF_FOLDERS = -100;
 
         /// <summary>
         /// The database file of the scan that runs now; the scan's start sets it.
