@@ -784,10 +784,12 @@ namespace TORTEZA.FileSystemUIComponent
             try
             {
                 // A previous partition view is removed before a new one is built, so Refresh does
-                // not stack views in panel_Body.
+                // not stack views in panel_Body. The focus it may hold goes back to the body, so
+                // that a click on a Scan button of the new view focuses that button.
                 if (m_partView != null)
                 {
                     this.panel_Body.Controls.Remove(m_partView);
+                    this.panel_Body.Focus();
                 }
 
                 f_objPartBusyCntrl = new PartitionViewBusyControl();

@@ -145,6 +145,21 @@ namespace TORTEZA.FileSystemUIComponent.Tests
         }
 
         [Fact]
+        public void AfterRefreshOfAFocusedListTheClickedScanButtonScansItsPartition()
+        {
+            Field<PartitionViewUsrCntrl>(m_objForm, "m_partView").Controls.Find("driveLstView", true).Single().Focus();
+            typeof(FileSystemUIComponent).GetMethod("toolStrpBtnRefresh_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_objForm, new object[] { null, EventArgs.Empty });
+            PumpUntil(() => Field<PartitionViewUsrCntrl>(m_objForm, "m_partView").Parent != null);
+            Button l_btnScan = Field<List<Button>>(Field<PartitionViewUsrCntrl>(m_objForm, "m_partView"), "m_listButton").Single();
+            // A left click as the window system sends it.
+            MethodInfo l_objWndProc = typeof(Button).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (int l_iMessage in new[] { 0x201, 0x202 })
+                l_objWndProc.Invoke(l_btnScan, new object[] { Message.Create(l_btnScan.Handle, l_iMessage, (IntPtr)(l_iMessage == 0x201 ? 1 : 0), (IntPtr)((5 << 16) | 5)) });
+            PumpUntil(() => !Field<System.ComponentModel.BackgroundWorker>(m_objForm, "backgroundWorkerScan").IsBusy && Field<TreeView>(m_objForm, "sysTreeViewExplore").Nodes.Count > 0);
+            Assert.Equal("SAMPLE (C:)", Field<TreeView>(m_objForm, "sysTreeViewExplore").Nodes[0].Text);
+        }
+
+        [Fact]
         public void FormattedScanFindsTheRecordsTheMftNoLongerLists()
         {
             // Started while a normal scan still runs: that one is stopped and the formatted scan runs in its place.
