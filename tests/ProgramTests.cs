@@ -77,6 +77,14 @@ namespace TORTEZA.FileSystemUIComponent.Tests
         {
             string l_strHandler = p_blFormatted ? "m_partView_eGetPartitionFormattedScan" : "m_partView_eGetPartitionForScan";
             typeof(FileSystemUIComponent).GetMethod(l_strHandler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_objForm, new object[] { SamplePartition() });
+            return ScannedRoot();
+        }
+
+        /// <summary>
+        /// Waits for the end of the scan that was started, and returns the root of its tree.
+        /// </summary>
+        private TreeNode ScannedRoot()
+        {
             PumpUntil(() => !Field<System.ComponentModel.BackgroundWorker>(m_objForm, "backgroundWorkerScan").IsBusy && Field<TreeView>(m_objForm, "sysTreeViewExplore").Nodes.Count > 0);
             Application.DoEvents();
             return Field<TreeView>(m_objForm, "sysTreeViewExplore").Nodes[0];
@@ -155,8 +163,7 @@ namespace TORTEZA.FileSystemUIComponent.Tests
             MethodInfo l_objWndProc = typeof(Button).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
             foreach (int l_iMessage in new[] { 0x201, 0x202 })
                 l_objWndProc.Invoke(l_btnScan, new object[] { Message.Create(l_btnScan.Handle, l_iMessage, (IntPtr)(l_iMessage == 0x201 ? 1 : 0), (IntPtr)((5 << 16) | 5)) });
-            PumpUntil(() => !Field<System.ComponentModel.BackgroundWorker>(m_objForm, "backgroundWorkerScan").IsBusy && Field<TreeView>(m_objForm, "sysTreeViewExplore").Nodes.Count > 0);
-            Assert.Equal("SAMPLE (C:)", Field<TreeView>(m_objForm, "sysTreeViewExplore").Nodes[0].Text);
+            Assert.Equal("SAMPLE (C:)", ScannedRoot().Text);
         }
 
         [Fact]
