@@ -167,6 +167,22 @@ namespace TORTEZA.FileSystemUIComponent.Tests
         }
 
         [Fact]
+        public void RightClickOnAPartitionShowsTheMenuWhoseScanEntryScansIt()
+        {
+            ListView l_objList = Field<PartitionViewUsrCntrl>(m_objForm, "m_partView").Controls.Find("driveLstView", true).OfType<ListView>().Single();
+            // A right click on the partition's icon as the window system sends it to the list's item area, then a mouse move.
+            Control l_objItems = Field<Control>(l_objList, "item_control");
+            Point l_ptItem = l_objItems.PointToClient(l_objList.PointToScreen(l_objList.Items[0].Bounds.Location + new Size(10, 10)));
+            Cursor.Position = l_objItems.PointToScreen(l_ptItem);
+            MethodInfo l_objWndProc = l_objItems.GetType().GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (int l_iMessage in new[] { 0x204, 0x205, 0x200 })
+                l_objWndProc.Invoke(l_objItems, new object[] { Message.Create(l_objItems.Handle, l_iMessage, (IntPtr)(l_iMessage == 0x204 ? 2 : 0), (IntPtr)((l_ptItem.Y << 16) | l_ptItem.X)) });
+            PumpUntil(() => l_objList.ContextMenuStrip != null && l_objList.ContextMenuStrip.Visible);
+            l_objList.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Scan").PerformClick();
+            Assert.Equal("SAMPLE (C:)", ScannedRoot().Text);
+        }
+
+        [Fact]
         public void FormattedScanFindsTheRecordsTheMftNoLongerLists()
         {
             // Started while a normal scan still runs: that one is stopped and the formatted scan runs in its place.

@@ -482,7 +482,7 @@ namespace TORTEZA.FileSystemUIComponent.View
             PartitionInfo f_objDriveInfo = null;
             try
             {
-                // m_Item is set by driveLstView_MouseClick. When no item was hit, this throws and
+                // m_Item is set by driveLstView_MouseDown. When no item was hit, this throws and
                 // the catch logs it without raising the event.
                 string f_strLabel = m_Item.Text;
                 if (driveLstView.ContextMenuStrip != null && driveLstView.ContextMenuStrip.Items.Count > 0)
@@ -656,7 +656,9 @@ namespace TORTEZA.FileSystemUIComponent.View
         {
             try
             {
-                if (driveLstView.ContextMenuStrip != null && driveLstView.ContextMenuStrip.Items.Count > 0)
+                // Mono raises MouseMove over the list while its menu is open, so an open menu keeps
+                // its entry.
+                if (driveLstView.ContextMenuStrip != null && !driveLstView.ContextMenuStrip.Visible && driveLstView.ContextMenuStrip.Items.Count > 0)
                 {
                     driveLstView.ContextMenuStrip.Items.Clear();
                 }
@@ -668,7 +670,7 @@ namespace TORTEZA.FileSystemUIComponent.View
             }
         }
 
-        private void driveLstView_MouseClick(object sender, MouseEventArgs e)
+        private void driveLstView_MouseDown(object sender, MouseEventArgs e)
         {
             string f_strVal;
             try
@@ -686,10 +688,10 @@ namespace TORTEZA.FileSystemUIComponent.View
                 }
                 if (MouseButtons.Right == e.Button)
                 {
-                    // A new menu holding one Scan entry is created on each right click and
-                    // attached to the list. Mouse movement or the next click clears its items.
-                    // The menu it replaces is disposed, once closed if it is still shown (Mono
-                    // shows it before this handler runs).
+                    // A new menu holding one Scan entry is created on each right button press and
+                    // attached to the list before Mono shows it. Mouse movement while it is closed
+                    // or the next click clears its items. The menu it replaces is disposed, once
+                    // closed if it is still shown.
                     ContextMenuStrip f_ObjContextMenu = new ContextMenuStrip();
                     ToolStripMenuItem f_ObjToolStrip = new ToolStripMenuItem("Scan");
                     f_ObjToolStrip.Image = TORTEZA.FileSystemUIComponent.Properties.Resources.scan;

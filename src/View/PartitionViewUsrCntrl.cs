@@ -71,7 +71,7 @@ namespace TORTEZA.FileSystemUIComponent.View
             this.driveLstView.Scroll += new System.Windows.Forms.ScrollEventHandler(driveLstView_Scroll);
             this.driveLstView.KeyDown += new System.Windows.Forms.KeyEventHandler(driveLstView_KeyDown);
             this.driveLstView.KeyUp += new System.Windows.Forms.KeyEventHandler(driveLstView_KeyUp);
-            this.driveLstView.MouseClick += new System.Windows.Forms.MouseEventHandler(driveLstView_MouseClick);
+            this.driveLstView.MouseDown += new System.Windows.Forms.MouseEventHandler(driveLstView_MouseDown);
             this.driveLstView.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(driveLstView_MouseDoubleClick);
             this.driveLstView.MouseMove += new System.Windows.Forms.MouseEventHandler(driveLstView_MouseMove);
             this.driveLstView.Resize += new System.EventHandler(driveLstView_Resize);
