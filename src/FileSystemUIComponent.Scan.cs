@@ -77,6 +77,21 @@ namespace TORTEZA.FileSystemUIComponent
         }
 
         /// <summary>
+        /// A scan still running is stopped, and its end waited for, before a new one clears the
+        /// trees and sets its flags: CancelAsync alone does not wait.
+        /// </summary>
+        private void StopRunningScan()
+        {
+            if (backgroundWorkerScan.IsBusy)
+            {
+                ViewModelManager.objVMManager.m_objStorageReader.StopScan();
+                backgroundWorkerScan.CancelAsync();
+                while (backgroundWorkerScan.IsBusy)
+                    Application.DoEvents();
+            }
+        }
+
+        /// <summary>
         /// To evoke process of fetching Formatted Scan...
         /// </summary>
         /// <param name="p_PartInfo"></param>
@@ -85,15 +100,7 @@ namespace TORTEZA.FileSystemUIComponent
         {
             try
             {
-                // A scan still running is stopped, and its end waited for, before this one clears
-                // the trees and sets its flags: CancelAsync alone does not wait.
-                if (backgroundWorkerScan.IsBusy)
-                {
-                    ViewModelManager.objVMManager.m_objStorageReader.StopScan();
-                    backgroundWorkerScan.CancelAsync();
-                    while (backgroundWorkerScan.IsBusy)
-                        Application.DoEvents();
-                }
+                StopRunningScan();
                 objFSUICompPresenter.objViewModelManager.m_SaveFile = false;
                 m_FormattedScan = true;
                 m_blStopCurrentProcess = false;
@@ -194,15 +201,7 @@ namespace TORTEZA.FileSystemUIComponent
             
             try
             {
-                // A scan still running is stopped, and its end waited for, before this one clears
-                // the trees and sets its flags: CancelAsync alone does not wait.
-                if (backgroundWorkerScan.IsBusy)
-                {
-                    ViewModelManager.objVMManager.m_objStorageReader.StopScan();
-                    backgroundWorkerScan.CancelAsync();
-                    while (backgroundWorkerScan.IsBusy)
-                        Application.DoEvents();
-                }
+                StopRunningScan();
                 objFSUICompPresenter.objViewModelManager.m_SaveFile = false;
                 m_FormattedScan = false;
                 m_blStopCurrentProcess = false;
